@@ -1,0 +1,15 @@
+namespace ChartboostSDK
+{
+	/// <summary>
+	/// Values start at 1 and are set explicitly, so reordering members does not change what each
+	/// one means.
+	/// </summary>
+	public enum CBLevelType
+	{
+		HIGHEST_LEVEL_REACHED = 1,
+		CURRENT_AREA = 2,
+		CHARACTER_LEVEL = 3,
+		OTHER_SEQUENTIAL = 4,
+		OTHER_NONSEQUENTIAL = 5
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Nyancopter{
+/// <summary>
+/// 乳幼児クラス。
+/// </summary>
+public class PlayerBaby : Player {
+
+}
+}
