@@ -55,8 +55,8 @@ public class Player : MonoBehaviour {
 
   private void Update(){
 
-    // No input or movement in these states.
-    if(controller.State == GameState.Ready || controller.State == GameState.GameOver || controller.State == GameState.Goal || controller.State == GameState.Pause){
+    // No input or movement in these states; Ready takes input, so that a touch starts the game.
+    if(controller.State == GameState.GameOver || controller.State == GameState.Goal || controller.State == GameState.Pause){
       return;
     }
 
