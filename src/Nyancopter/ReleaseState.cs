@@ -4,7 +4,7 @@ namespace Nyancopter
 {
 	/// <summary>
 	/// リリース状態.
-	/// A development build counts as not released, so every stage is open there.
+	/// A development build counts as not released, so the snow field needs no share there.
 	/// </summary>
 	public static class ReleaseState
 	{

@@ -221,27 +221,32 @@ namespace UnityEngine
 			if (!ReferenceEquals(obj, null) && !destroyQueue.Contains(obj)) destroyQueue.Add(obj);
 		}
 
+		/// <summary>Destroys what was asked for: every OnDestroy of the lot runs before any of it is gone.</summary>
 		static void ProcessDestroys()
 		{
 			while (destroyQueue.Count > 0)
 			{
-				var obj = destroyQueue[0];
-				destroyQueue.RemoveAt(0);
-				if (obj.destroyed) continue;
-				var go = obj as GameObject;
-				if (go != null)
+				var batch = destroyQueue.Where(o => !o.destroyed).ToList();
+				destroyQueue.Clear();
+				foreach (var obj in batch)
 				{
-					SendDestroy(go);
-					if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
-					MarkDestroyed(go);
+					var go = obj as GameObject;
+					if (go != null) SendDestroy(go);
+					else if (obj is MonoBehaviour && ((MonoBehaviour)obj).awoken) Call((MonoBehaviour)obj, "OnDestroy");
 				}
-				else
+				foreach (var obj in batch)
 				{
-					var component = (Component)obj;
-					var script = component as MonoBehaviour;
-					if (script != null && script.awoken) Call(script, "OnDestroy");
-					component.destroyed = true;
-					component.gameObject.components.Remove(component);
+					var go = obj as GameObject;
+					if (go != null)
+					{
+						if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+						MarkDestroyed(go);
+					}
+					else
+					{
+						obj.destroyed = true;
+						((Component)obj).gameObject.components.Remove((Component)obj);
+					}
 				}
 			}
 			objects.RemoveAll(o => o.destroyed);

@@ -114,6 +114,8 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
+
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		/// <summary>Adds the component; a RectTransform takes the place of the Transform. A script wakes at once on an active object.</summary>
