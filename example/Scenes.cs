@@ -58,6 +58,8 @@ namespace ScenePlayer
 				var button = Add<StageButton>("StageButton" + n, scrollView.transform);
 				button.gameObject.AddComponent<Button>();
 				Fill(button);
+				Nest(button.Stars, button.ImageStar1, button.ImageStar2, button.ImageStar3);
+				Nest(button.CampaignStars, button.ImageCampaignStar1, button.ImageCampaignStar2, button.ImageCampaignStar3);
 				button.CampaignStars.SetActive(false);
 				button.TextCampaignStageNumber.SetActive(false);
 				return button.gameObject;
@@ -129,6 +131,8 @@ namespace ScenePlayer
 		{
 			Managers();
 			var goal = Build<GoalGUIController>("GoalGUIController");
+			Nest(goal.ImageStars, goal.ImageStar1, goal.ImageStar2, goal.ImageStar3);
+			Nest(goal.ImageCampaignStars, goal.ImageCampaignStar1, goal.ImageCampaignStar2, goal.ImageCampaignStar3);
 			Canvas(goal.ObjCanvas, goal.ObjContent);
 			Build<GoalInputController>("GoalInputController", ui: false);
 		}
@@ -159,6 +163,11 @@ namespace ScenePlayer
 			Add<VideoAdManager>("VideoAdManager", null, false).Persistent = true;
 			Add<CampaignManager>("CampaignManager", null, false).Persistent = true;
 			new GameObject("NendAdBanner").AddComponent<NendUnityPlugin.AD.NendAdBanner>();
+		}
+
+		static void Nest(GameObject parent, params GameObject[] children)
+		{
+			foreach (var child in children) child.transform.SetParent(parent.transform, false);
 		}
 
 		static void Canvas(GameObject canvas, GameObject content)
