@@ -53,11 +53,15 @@ namespace ScenePlayer
 			return null;
 		}
 
-		/// <summary>The scene as text: each active object with a text, a sprite or a button (and the dialogs); in a stage the cat too.</summary>
+		/// <summary>The scene as text: each active object with a text, a sprite or a button (and the dialogs), the music playing, and in a stage the cat.</summary>
 		public static string Screen()
 		{
 			var text = new StringBuilder("== " + Application.loadedLevelName + "\n");
 			foreach (var go in Host.Objects.Where(o => o.transform.parent == null)) Describe(go, 0, text);
+			foreach (var source in Host.Objects.SelectMany(o => o.GetComponents<AudioSource>()).Where(a => a.isPlaying && a.gameObject.activeInHierarchy))
+			{
+				text.AppendFormat("playing {0}\n", source.clip.name);
+			}
 			var controller = GameObject.Find("GameController");
 			var cat = controller == null ? null : controller.GetComponent<GameController>().Player;
 			if (cat != null)

@@ -90,9 +90,7 @@ namespace ScenePlayer
 		static void Game()
 		{
 			Managers();
-			var controller = Add<GameController>("GameController", null);
-			controller.DebugPlayerConfig = Characters()[0];
-			Fill(controller);
+			Build<GameController>("GameController").DebugPlayerConfig = Characters()[0];
 			Build<GameGUIController>("GameGUIController");
 			new GameObject("EventSystem").AddComponent<EventSystem>();
 			var camera = new GameObject("GameCamera") { tag = "MainCamera" };

@@ -11,7 +11,7 @@ namespace Tests
 		static string Sprite(string name) { return GameObject.Find(name).GetComponent<Image>().sprite.name; }
 		static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 		static AudioSource[] Sound() { return GameObject.Find("SoundManager").GetComponents<AudioSource>(); }
-		static Transform In(Transform t, string name) { foreach (Transform c in t) { var f = c.name == name ? c : In(c, name); if (f != null) return f; } return null; }
+		static Transform In(Transform t, string name) { for (int i = 0; i < t.childCount; i++) { var c = t.GetChild(i); var f = c.name == name ? c : In(c, name); if (f != null) return f; } return null; }
 		static bool[] Stars(string parent) { return new[] { 1, 2, 3 }.Select(i => In(GameObject.Find(parent).transform, "ImageStar" + i).GetComponent<Image>().sprite?.name == "SpriteStarOn").ToArray(); }
 		static int Count(string call) { return StandIn.Calls.Count(c => c.Contains(call)); }
 

@@ -58,11 +58,7 @@ namespace UnityEngine
 		/// <summary>Copies the object's whole hierarchy; see Host.Instantiate.</summary>
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			var go = original as GameObject;
-			if (go != null) return (T)(Object)Host.Instantiate(go);
-			var component = (Component)(Object)original;
-			var copy = Host.Instantiate(component.gameObject);
-			return (T)(Object)copy.GetComponent(original.GetType());
+			return (T)(Object)Host.Instantiate(original as GameObject);
 		}
 	}
 
@@ -208,7 +204,7 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
@@ -268,10 +264,6 @@ namespace UnityEngine
 		{
 			return children.FirstOrDefault(c => !c.destroyed && c.name == name);
 		}
-
-		public Transform Find(string name) { return FindChild(name); }
-
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		internal void TakePlaceOf(Transform old)
 		{
