@@ -13,7 +13,6 @@ namespace Tests
 	{
 		static GameController Game { get { return GameController.FindGameController(); } }
 		static Vector3 Cat { get { return Game.Player.transform.position; } }
-		static string Shown(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
 
 		static void ToStage(int n, params string[] more)
 		{
@@ -26,14 +25,14 @@ namespace Tests
 		public void TouchStartsTheStageAndLandingWithEveryMouseEndsOnTheGoal()
 		{
 			ToStage(1, "tap ButtonCloseHowtoplay", "wait 0.5");
-			Assert.Equal("BackgroundForest", GameObject.Find("ImageBackground").GetComponent<UnityEngine.UI.Image>().sprite.name);
+			Assert.Equal("BackgroundForest", Sprite("ImageBackground"));
 			Assert.True(Called("sendAnalytics(\"ゲーム\")"));
 			Assert.Equal(GameState.Ready, Game.State);
-			Assert.Equal("0/2", Shown("TextMouseCount"));
+			Assert.Equal("0/2", Text("TextMouseCount"));
 			Do("touch 900 960", "wait 0.4");
 			Assert.Equal(GameState.Play, Game.State);
-			Assert.Equal("0.40", Shown("TextGameTimer"));
-			Assert.Equal("2/2", Shown("TextMouseCount"));
+			Assert.Equal("0.40", Text("TextGameTimer"));
+			Assert.Equal("2/2", Text("TextMouseCount"));
 			Assert.True(Game.GoalArrow.activeInHierarchy && Game.GoalArrow.name == "GoalArrow(Clone)");
 			Do("touch 100 960", "wait 0.05", "release", "wait 1.5");
 			Assert.Equal("Goal", Application.loadedLevelName);
@@ -111,7 +110,7 @@ namespace Tests
 			Assert.Equal(GameState.Play, Game.State);
 			Assert.Null(GameObject.Find("DialogPause"));
 			Assert.True(Cat.x > at.x);
-			Assert.True(float.Parse(Shown("TextGameTimer"), System.Globalization.CultureInfo.InvariantCulture) < 0.5f);
+			Assert.True(float.Parse(Text("TextGameTimer"), System.Globalization.CultureInfo.InvariantCulture) < 0.5f);
 			Do("tap ButtonPause", "tap ButtonMap", "wait 0.5");
 			Assert.Equal("FieldMap", Application.loadedLevelName);
 			Assert.Equal(1f, Time.timeScale);
@@ -161,7 +160,7 @@ namespace Tests
 			Assert.Null(GameObject.Find("DialogHowToPlay"));
 			Do("tap ButtonPause", "tap ButtonMap", "wait 0.5", "tap ButtonSnow", "tap StageButton1", "tap ButtonStart", "wait 0.5");
 			Assert.Equal(FieldStage.Snow, GameManager.Instance.PlayFieldStage);
-			Assert.Equal("BackgroundSnow", GameObject.Find("ImageBackground").GetComponent<UnityEngine.UI.Image>().sprite.name);
+			Assert.Equal("BackgroundSnow", Sprite("ImageBackground"));
 			Assert.Equal(GameState.Ready, Game.State);
 			Assert.Null(GameObject.Find("DialogHowToPlay"));
 			Assert.Equal(1f, Time.timeScale);
@@ -175,7 +174,8 @@ namespace Tests
 			Assert.True(PlayerPrefsManager.RecState);
 			Assert.True(Called("LobiRec.StartCapturing"));
 			Assert.True(LobiRecBridge.IsCapturing);
-			Do("tap ButtonCloseHowtoplay", "touch 900 960", "wait 0.4", "touch 100 960", "wait 0.05", "release", "wait 1.5");
+			Do("tap ButtonCloseHowtoplay");
+			Do(ClearStage);
 			Assert.Equal("Goal", Application.loadedLevelName);
 			Assert.True(Called("LobiRec.StopCapturing"));
 			Assert.False(LobiRecBridge.IsCapturing);

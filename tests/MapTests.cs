@@ -8,12 +8,9 @@ namespace Tests
 {
 	public class MapTests : Play
 	{
-		static string Sprite(string name) { return GameObject.Find(name).GetComponent<Image>().sprite.name; }
-		static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 		static AudioSource[] Sound() { return GameObject.Find("SoundManager").GetComponents<AudioSource>(); }
 		static Transform In(Transform t, string name) { for (int i = 0; i < t.childCount; i++) { var c = t.GetChild(i); var f = c.name == name ? c : In(c, name); if (f != null) return f; } return null; }
 		static bool[] Stars(string parent) { return new[] { 1, 2, 3 }.Select(i => In(GameObject.Find(parent).transform, "ImageStar" + i).GetComponent<Image>().sprite?.name == "SpriteStarOn").ToArray(); }
-		static int Count(string call) { return StandIn.Calls.Count(c => c.Contains(call)); }
 
 		[Fact]
 		public void FieldsOpenWithMusicButtonsSavedStagesAndStarsAndReopenOnTheLastField()
@@ -88,7 +85,7 @@ namespace Tests
 			Do("wait 0.1", "tap ButtonVolcano");
 			Assert.Equal("119 / 120", Text("TextCountStar"));
 			Do("tap ButtonForest", "tap StageButton1", "tap ButtonStart", "wait 0.5", "tap ButtonCloseHowtoplay");
-			Do("touch 900 960", "wait 0.4", "touch 100 960", "wait 0.05", "release", "wait 1.5");
+			Do(ClearStage);
 			Assert.Equal("Goal", Application.loadedLevelName);
 			Do("tap ButtonMap", "wait 0.5", "tap ButtonVolcano");
 			Assert.DoesNotContain("DialogReleaseVolcano", Screen());

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Nyancopter;
 using UnityEngine;
@@ -11,13 +10,12 @@ namespace Tests
 	{
 		const string Native = "com.taldanor.nyancopter.lib.NativePlugin.";
 		const string Rect = Native + "showRectangleAD(640, 600, 500)";
-		const string ClearInput = "touch 900 960,wait 0.4,touch 100 960,wait 0.05,release,wait 1.5";
 
-		static void PlayForest1(string input)
+		static void PlayForest1(params string[] input)
 		{
 			Start("FieldMap");
 			Do("wait 0.1", "tap StageButton1", "tap ButtonStart", "wait 0.5", "tap ButtonCloseHowtoplay");
-			Do(input.Split(','));
+			Do(input);
 		}
 
 		static void Goal(int stage, float time, FieldStage field = FieldStage.Forest)
@@ -29,30 +27,25 @@ namespace Tests
 			Do("wait 0.1");
 		}
 
-		static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-		static int Count(string call) { return StandIn.Calls.Count(c => c.Contains(call)); }
 		static bool Event(string label) { return Called(Native + "sendAnalyticsEvent(\"GameClear\", \"Tap\", \"" + label + "\")"); }
 
-		static void AdRatio(int type)
+		void AdRatio(int type)
 		{
-			StandIn.ServerFolder = Path.Combine(Path.GetTempPath(), "ResultTestsServer");
-			var file = Path.Combine(StandIn.ServerFolder, "adconfig.example", "ad-ratio", "video_ad_ratio_android.json");
-			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			File.WriteAllText(file, "[{\"name\":\"ad\",\"type\":" + type + ",\"ratio\":100}]");
+			Server("adconfig.example/ad-ratio/video_ad_ratio_android.json", "[{\"name\":\"ad\",\"type\":" + type + ",\"ratio\":100}]");
 		}
 
 		[Fact]
 		public void ClearingAStageSavesBestStarsCoinsOpensStagesAndSendsTheRanking()
 		{
 			PlayerPrefsManager.CountCoin = 99990;
-			PlayForest1(ClearInput);
+			PlayForest1(ClearStage);
 			Assert.Equal("Goal", Application.loadedLevelName);
 			Assert.Equal(0.97f, PlayerPrefsManager.BestTimeForest[0], 2);
 			Assert.Equal(3, PlayerPrefsManager.CountStarForest[0]);
 			Assert.Equal(3, PlayerPrefsManager.SumStarForest);
 			Assert.Equal(99999, PlayerPrefsManager.CountCoin);
 			Assert.Equal(4, PlayerPrefsManager.MaxEnableStageForest);
-			Assert.Equal("SpriteStarOn", GameObject.Find("ImageStar3").GetComponent<Image>().sprite.name);
+			Assert.Equal("SpriteStarOn", Sprite("ImageStar3"));
 			Assert.Equal("3/360", Text("TextSumStar"));
 			Assert.True(Called("Lobi.SendRanking(star_count, 3)") && Called("Lobi.SendRanking(Forest_1, 97)"));
 			Assert.True(Called(Native + "sendAnalytics(\"ゲームクリア\")") && Called(Rect) && Called("NendAdBanner.Hide"));
@@ -113,7 +106,7 @@ namespace Tests
 		{
 			AdRatio(1);
 			PlayerPrefsManager.CountMovieAD = 4;
-			PlayForest1(ClearInput);
+			PlayForest1(ClearStage);
 			Assert.Equal(0, PlayerPrefsManager.CountMovieAD);
 			Assert.Equal(30, PlayerPrefsManager.CountCoin);
 			Assert.Null(Do("tap ButtonMovieAD"));
@@ -150,7 +143,7 @@ namespace Tests
 			PlayerPrefsManager.BestTimeForest = Enumerable.Repeat(7.5f, 40).ToArray();
 			PlayerPrefsManager.SumStarForest = 2;
 			PlayerPrefsManager.CountCoin = 1234;
-			PlayForest1("touch 900 960,wait 0.4,release,wait 3");
+			PlayForest1("touch 900 960", "wait 0.4", "release", "wait 3");
 			Assert.Equal("GameOver", Application.loadedLevelName);
 			Assert.Equal(new[] { "1", "7.50", "1,234", "2/360" }, new[] { Text("TextStageNumber"), Text("TextBestTime"), Text("TextCoin"), Text("TextStar") });
 			Assert.True(Called(Native + "sendAnalytics(\"ゲームオーバー\")") && Called(Rect) && Called("NendAdBanner.Hide"));

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Kayac.Lobi.SDK;
 using Nyancopter;
@@ -11,31 +10,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The title screen, the campaign and the services behind every screen.</summary>
-	public class TitleTests : Play, IDisposable
+	public class TitleTests : Play
 	{
-		string dir;
-
-		public void Dispose() { if (dir != null) Directory.Delete(dir, true); }
-
-		static readonly string[] ClearStage = { "touch 900 960", "wait 0.4", "touch 100 960", "wait 0.05", "release", "wait 1.5" };
-
-		static string Sprite(string name) { var s = GameObject.Find(name).GetComponent<Image>().sprite; return s == null ? null : s.name; }
-
-		/// <summary>A copy of the servers' folder with the file given added.</summary>
-		void Server(string path, string text)
-		{
-			dir = Path.Combine(Path.GetTempPath(), "titletests-" + Guid.NewGuid().ToString("N"));
-			foreach (var file in Directory.GetFiles(StandIn.ServerFolder, "*", SearchOption.AllDirectories))
-			{
-				var to = Path.Combine(dir, file.Substring(StandIn.ServerFolder.Length).TrimStart('/'));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(file, to);
-			}
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, path)));
-			File.WriteAllText(Path.Combine(dir, path), text);
-			StandIn.ServerFolder = dir;
-		}
-
 		void Campaign(int startDays, int endDays)
 		{
 			Func<int, string> at = d => DateTime.Now.AddDays(d).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
