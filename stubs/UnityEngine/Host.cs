@@ -190,7 +190,6 @@ namespace UnityEngine
 			}
 			ProcessDestroys();
 			Application.loadedLevelName = name;
-			Application.loadedLevel = index;
 			StandIn.Log("[scene] " + name);
 			building = true;
 			try { scenes[index].Value(); }

@@ -52,8 +52,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Transform transform { get; internal set; }
-		public Collider2D collider { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics2D
@@ -93,7 +91,7 @@ namespace UnityEngine
 				if (at < nearest)
 				{
 					nearest = at;
-					hit = new RaycastHit2D { transform = c.transform, collider = c, distance = at };
+					hit = new RaycastHit2D { transform = c.transform };
 				}
 			}
 			return hit;

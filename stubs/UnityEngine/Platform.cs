@@ -95,7 +95,6 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate = -1;
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get; internal set; }
 
 		public static void LoadLevel(string name) { Host.RequestLoad(name, null); }
 

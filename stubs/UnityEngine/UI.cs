@@ -18,7 +18,6 @@ namespace UnityEngine.Events
 		readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 
 		/// <summary>Host: a call of the target's public method, as set in the editor.</summary>
