@@ -59,7 +59,6 @@ namespace Nyancopter
 				catch (Exception e)
 				{
 					Belravio.Log.W("Campaign not loaded: " + e.Message);
-					text = string.Empty;
 				}
 			}
 			if (onLoaded != null)
