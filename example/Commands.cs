@@ -19,7 +19,7 @@ namespace ScenePlayer
 			switch (words[0])
 			{
 				case "tap":
-					if (words.Length < 2 || !Host.Tap(words[1])) return "nothing to tap: " + line + "\n";
+					if (words.Length < 2 || Covered(GameObject.Find(words[1])) || !Host.Tap(words[1])) return "nothing to tap: " + line + "\n";
 					break;
 				case "touch":
 					if (numbers.Length < 2) return "touch X Y [X2 Y2]\n";
@@ -51,6 +51,23 @@ namespace ScenePlayer
 			}
 			Host.Frame();
 			return null;
+		}
+
+		/// <summary>
+		/// Whether the loading screen or an open dialog lies over the object: an active object named
+		/// Dialog… covers the other children of its parent, the whole scene when it is at the root.
+		/// </summary>
+		static bool Covered(GameObject go)
+		{
+			if (go == null) return false;
+			if (GameObject.Find(GameManager.Instance.LoadingPrefab.name + "(Clone)") != null) return true;
+			return Host.Objects.Any(d => d.name.StartsWith("Dialog") && d.activeInHierarchy && !Within(go, d.transform) && (d.transform.parent == null || Within(go, d.transform.parent)));
+		}
+
+		static bool Within(GameObject go, Transform holder)
+		{
+			for (var t = go.transform; t != null; t = t.parent) if (t == holder) return true;
+			return false;
 		}
 
 		/// <summary>The scene as text: each active object with a text, a sprite or a button (and the dialogs), the music playing, and in a stage the cat.</summary>

@@ -47,6 +47,7 @@ namespace Tests
 			Do("wait 0.1", "tap ButtonSnow");
 			Assert.Contains("DialogReleaseSnow", Screen());
 			Assert.Equal("SpriteButtonSnowLockOn", Sprite("ButtonSnow"));
+			Assert.Equal("nothing to tap: tap StageButton1\n", Do("tap StageButton1"));
 			Do("tap ButtonTwitter");
 			Assert.True(Called("postTwitter"));
 			Do("send BelravioSNSCallBack CompletePost 1", "wait 0.1");
@@ -84,6 +85,7 @@ namespace Tests
 			Start("FieldMap");
 			Do("wait 0.1", "tap ButtonVolcano");
 			Assert.Equal("119 / 120", Text("TextCountStar"));
+			Assert.Equal("nothing to tap: tap StageButton1\n", Do("tap StageButton1"));
 			Do("tap ButtonForest", "tap StageButton1", "tap ButtonStart", "wait 0.5", "tap ButtonCloseHowtoplay");
 			Do(ClearStage);
 			Assert.Equal("Goal", Application.loadedLevelName);
@@ -209,7 +211,7 @@ namespace Tests
 			Assert.Equal("200", Text("Coin"));
 			Assert.Equal("x2", GameObject.Find("ShopCharacter3").transform.FindChild("Possession").GetComponent<Text>().text);
 			Assert.Contains("DialogCompletePurchase", Screen());
-			Do("tap ButtonBack", "wait 0.5");
+			Do("tap ButtonClose", "tap ButtonBack", "wait 0.5");
 			Assert.Equal("FieldMap", Application.loadedLevelName);
 			NoExceptions();
 		}
