@@ -130,6 +130,17 @@ namespace Tests
 			Do("tap ButtonResume");
 			Assert.Equal(GameState.Play, Game.State);
 			NoExceptions();
+			Host.Reset();
+			Scenes.Register();
+			ToStage(1, "pause", "resume", "tap ButtonResume");
+			var start = Cat;
+			Do("touch 900 960", "wait 0.5", "release");
+			Assert.Equal(start, Cat);
+			Assert.Equal("0/2", Text("TextMouseCount"));
+			Do("tap ButtonCloseHowtoplay", "touch 900 960", "wait 0.4");
+			Assert.Equal(GameState.Play, Game.State);
+			Assert.Equal("2/2", Text("TextMouseCount"));
+			NoExceptions();
 		}
 
 		[Fact]

@@ -8,8 +8,9 @@ public class DialogPause : MonoBehaviour {
   public void ClickResume(){
     Belravio.Singleton<SoundManager>.Instance.PlaySE("se_select_button");
     GameController.FindGameController().State = PrevState;
-    // Restores the time scale that OnPause set to zero, so resumed play runs at normal speed.
-    Time.timeScale = 1f;
+    // Restores the time scale that OnPause set to zero, so resumed play runs at normal speed;
+    // under the how-to dialog time stays stopped until that dialog is closed.
+    Time.timeScale = PrevState == GameState.HowToPlay ? 0f : 1f;
     gameObject.SetActive(false);
   }
 
