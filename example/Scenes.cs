@@ -34,6 +34,7 @@ namespace ScenePlayer
 			Managers();
 			Build<TopGUIController>("TopGUIController");
 			Build<TopInputController>("TopInputController", ui: false);
+			Add<TopNativeCallback>("TopNativeCallback", null, false);
 		}
 
 		static void FieldMap()

@@ -186,6 +186,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DevelopmentBuildLogsThePhonesReleaseNotice()
+		{
+			UnityEngine.Debug.isDebugBuild = true;
+			Start();
+			Assert.Null(Do("send TopNativeCallback CompleteRelease 1"));
+			Assert.Contains("[log] iOSリリース済み", StandIn.Logs);
+			NoExceptions();
+		}
+
+		[Fact]
 		public void RecTestStartsStopsAndPostsARecording()
 		{
 			Start("RecTest");
