@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost SDK (ChartboostSDK): a cached rewarded video is watched to the end when shown.
+// Stand-in for the Chartboost SDK (ChartboostSDK): a cached rewarded video is watched to the end when shown, and the next one is cached at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,12 +47,12 @@ namespace ChartboostSDK
 		}
 
 		/// <summary>
-		/// Shows the cached video, which is watched to the end; the cache is then empty.
+		/// Shows the cached video, which is watched to the end; the next one is cached at once (auto-caching).
 		/// </summary>
 		public static void showRewardedVideo(CBLocation location)
 		{
 			StandIn.Record ("Chartboost.showRewardedVideo(" + location + ")");
-			if (!cached.Remove (location)) {
+			if (!cached.Contains (location)) {
 				return;
 			}
 			if (didCompleteRewardedVideo != null) {
