@@ -70,10 +70,10 @@ namespace ScenePlayer
 			return false;
 		}
 
-		/// <summary>The scene as text: each active object with a text, a sprite or a button (and the dialogs), the music playing, and in a stage the cat.</summary>
+		/// <summary>The scene as text: its frame rate, each active object with a text, a sprite or a button (and the dialogs), the music playing, and in a stage the cat.</summary>
 		public static string Screen()
 		{
-			var text = new StringBuilder("== " + Application.loadedLevelName + "\n");
+			var text = new StringBuilder("== " + Application.loadedLevelName + " (" + Application.targetFrameRate + " fps)\n");
 			foreach (var go in Host.Objects.Where(o => o.transform.parent == null)) Describe(go, 0, text);
 			foreach (var source in Host.Objects.SelectMany(o => o.GetComponents<AudioSource>()).Where(a => a.isPlaying && a.gameObject.activeInHierarchy))
 			{

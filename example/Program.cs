@@ -8,7 +8,7 @@ namespace ScenePlayer
 	{
 		static int Main(string[] args)
 		{
-			Console.OutputEncoding = System.Text.Encoding.UTF8;
+			Console.OutputEncoding = new System.Text.UTF8Encoding(false);
 			Scenes.Register();
 			Host.Start(args.Length > 0 ? args[0] : "Top");
 			string line;

@@ -71,6 +71,9 @@ namespace ScenePlayer
 		{
 			Managers();
 			var shop = Add<ShopGUIController>("ShopGUIController", null);
+			var over = Add<DialogShortage>("DialogOverPossesion", shop.transform);
+			Fill(over);
+			shop.DialogOverPossesion = over.gameObject;
 			var complete = Child("DialogCompletePurchase", null);
 			var purchase = Add<DialogPurchase>("DialogPurchase", null);
 			purchase.DialogCompletePurchase = complete;
@@ -132,6 +135,7 @@ namespace ScenePlayer
 			var goal = Build<GoalGUIController>("GoalGUIController");
 			Nest(goal.ImageStars, goal.ImageStar1, goal.ImageStar2, goal.ImageStar3);
 			Nest(goal.ImageCampaignStars, goal.ImageCampaignStar1, goal.ImageCampaignStar2, goal.ImageCampaignStar3);
+			Unlit(goal.SpriteStarOff, goal.ImageStar1, goal.ImageStar2, goal.ImageStar3, goal.ImageCampaignStar1, goal.ImageCampaignStar2, goal.ImageCampaignStar3);
 			Canvas(goal.ObjCanvas, goal.ObjContent);
 			Build<GoalInputController>("GoalInputController", ui: false);
 		}
@@ -167,6 +171,12 @@ namespace ScenePlayer
 		static void Nest(GameObject parent, params GameObject[] children)
 		{
 			foreach (var child in children) child.transform.SetParent(parent.transform, false);
+		}
+
+		/// <summary>Star images start with the unlit star; the scripts only light them.</summary>
+		static void Unlit(Sprite off, params GameObject[] stars)
+		{
+			foreach (var star in stars) star.GetComponent<Image>().sprite = off;
 		}
 
 		static void Canvas(GameObject canvas, GameObject content)
@@ -310,11 +320,12 @@ namespace ScenePlayer
 
 		/// <summary>
 		/// The character dialog's selects, one a character, on the panel that its shop dialog hides; the
-		/// first character is chosen at first.
+		/// first character is chosen at first, its frame alone on.
 		/// </summary>
 		static void CharacterDialog(DialogCharacterSelect dialog)
 		{
 			dialog.InitialSelectConfig = Characters()[0];
+			Unlit(dialog.SpriteStarOff, dialog.ImageStar1, dialog.ImageStar2, dialog.ImageStar3);
 			var panel = Child("Background", dialog.transform);
 			var shop = Add<DialogShop>("DialogShop", dialog.transform);
 			shop.Background = panel;
@@ -328,6 +339,8 @@ namespace ScenePlayer
 				select.TextSelectedDescription = dialog.TextSelectedDescription;
 				select.DialogShop = shop.gameObject;
 				Fill(select);
+				select.ImageSelectedFrame.GetComponent<Image>().sprite = Sprite.Create("ImageSelectedFrame", new Vector2(1, 1), new Vector2(0.5f, 0.5f));
+				select.ImageSelectedFrame.SetActive(config == dialog.InitialSelectConfig);
 				return select;
 			}).ToArray();
 			foreach (var select in selects) select.ImageSelectedFrameAnother = selects.Where(s => s != select).Select(s => s.ImageSelectedFrame).ToArray();

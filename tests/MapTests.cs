@@ -10,7 +10,8 @@ namespace Tests
 	{
 		static AudioSource[] Sound() { return GameObject.Find("SoundManager").GetComponents<AudioSource>(); }
 		static Transform In(Transform t, string name) { for (int i = 0; i < t.childCount; i++) { var c = t.GetChild(i); var f = c.name == name ? c : In(c, name); if (f != null) return f; } return null; }
-		static bool[] Stars(string parent) { return new[] { 1, 2, 3 }.Select(i => In(GameObject.Find(parent).transform, "ImageStar" + i).GetComponent<Image>().sprite?.name == "SpriteStarOn").ToArray(); }
+		static string[] Stars(string parent) { return new[] { 1, 2, 3 }.Select(i => In(GameObject.Find(parent).transform, "ImageStar" + i).GetComponent<Image>().sprite?.name).ToArray(); }
+		static readonly string[] TwoStars = { "SpriteStarOn", "SpriteStarOn", "SpriteStarOff" };
 
 		[Fact]
 		public void FieldsOpenWithMusicButtonsSavedStagesAndStarsAndReopenOnTheLastField()
@@ -32,7 +33,7 @@ namespace Tests
 			Assert.Equal(new[] { "SpriteButtonForestOff", "SpriteButtonSnowOn", "SpriteButtonVolcanoLockOff" }, new[] { Sprite("ButtonForest"), Sprite("ButtonSnow"), Sprite("ButtonVolcano") });
 			Assert.True(GameObject.Find("StageButton5").GetComponent<Button>().interactable);
 			Assert.False(GameObject.Find("StageButton6").GetComponent<Button>().interactable);
-			Assert.Equal(new[] { true, true, false }, Stars("StageButton2"));
+			Assert.Equal(TwoStars, Stars("StageButton2"));
 			Do("tap ButtonShop", "wait 0.5", "tap ButtonBack", "wait 0.5");
 			Assert.Equal("FieldMap", Application.loadedLevelName);
 			Assert.Equal("bgm_field_snow", Sound()[0].clip.name);
@@ -151,7 +152,7 @@ namespace Tests
 			Start("FieldMap");
 			Do("wait 0.1", "tap StageButton2", "wait 0.1");
 			Assert.Equal("2", Text("TextStage"));
-			Assert.Equal(new[] { true, true, false }, Stars("DialogCharacterSelect(Clone)"));
+			Assert.Equal(TwoStars, Stars("DialogCharacterSelect(Clone)"));
 			Assert.Equal(new[] { "5.00秒以内にクリア", "8.00秒以内にクリア", "クリア" }, new[] { Text("TextStarCondition3"), Text("TextStarCondition2"), Text("TextStarCondition1") });
 			Assert.Equal("6.50", Text("TextBestTime").Trim());
 			Do("tap ButtonSelect3", "tap ButtonMovie");
@@ -228,6 +229,8 @@ namespace Tests
 			Assert.DoesNotContain("DialogShortage", Screen());
 			Assert.Contains("DialogOverPossesion", Screen());
 			Assert.DoesNotContain("DialogPurchase", Screen());
+			Do("tap ButtonClose");
+			Assert.DoesNotContain("DialogOverPossesion", Screen());
 			Assert.Equal(250, PlayerPrefsManager.CountCoin);
 			Do("key escape", "wait 0.5");
 			Assert.Equal("FieldMap", Application.loadedLevelName);

@@ -59,6 +59,7 @@ namespace Tests
 			Goal(5, 8.0f);
 			Assert.Equal(new[] { 2, 2, 20 }, new[] { PlayerPrefsManager.CountStarForest[4], PlayerPrefsManager.SumStarForest, PlayerPrefsManager.CountCoin });
 			Assert.Equal("8.00", Text("TextBestTime"));
+			Assert.Equal(new[] { "SpriteStarOn", "SpriteStarOff" }, new[] { Sprite("ImageStar2"), Sprite("ImageStar3") });
 			Assert.False(PlayerPrefsManager.ReleasedStageVolcano);
 			Assert.Null(GameObject.Find("ButtonPostMovie"));
 			Goal(5, 15.5f);

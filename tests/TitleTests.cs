@@ -161,7 +161,7 @@ namespace Tests
 			Assert.Equal(30, Application.targetFrameRate);
 			Do("tap ButtonShop", "wait 0.1");
 			Assert.Equal("Shop", Application.loadedLevelName);
-			Assert.Equal(15, Application.targetFrameRate);
+			Assert.StartsWith("== Shop (15 fps)\n", Screen());
 			Assert.True(Called("NativePlugin.sendAnalytics(\"ショップ\")"));
 			Do("tap ButtonBack", "wait 0.1", "tap StageButton1", "tap ButtonStart", "wait 0.5");
 			Assert.Equal("Game", Application.loadedLevelName);
