@@ -73,15 +73,11 @@ namespace Kayac.Lobi.SDK
 	{
 		public enum RankingRange
 		{
-			Today,
-			ThisWeek,
-			LastWeek,
 			All
 		}
 
 		public enum RankingCursorOrigin
 		{
-			Top,
 			Self
 		}
 

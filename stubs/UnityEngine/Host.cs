@@ -96,7 +96,7 @@ namespace UnityEngine
 		{
 			var go = GameObject.Find(name);
 			var button = go == null ? null : go.GetComponent<UI.Button>();
-			if (button == null || !button.interactable || !button.enabled) return false;
+			if (button == null || !button.interactable) return false;
 			Invoke(button.onClick.Invoke);
 			return true;
 		}
@@ -127,7 +127,7 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				foreach (var script in go.components.OfType<MonoBehaviour>().ToArray())
 				{
-					if (script.awoken && script.enabled && !script.destroyed && go.activeInHierarchy) yield return script;
+					if (script.awoken && !script.destroyed && go.activeInHierarchy) yield return script;
 				}
 			}
 		}

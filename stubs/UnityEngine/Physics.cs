@@ -103,7 +103,7 @@ namespace UnityEngine
 			foreach (var go in Host.objects)
 			{
 				if (!go.activeInHierarchy) continue;
-				list.AddRange(go.components.OfType<BoxCollider2D>().Where(c => c.enabled && !c.destroyed));
+				list.AddRange(go.components.OfType<BoxCollider2D>().Where(c => !c.destroyed));
 			}
 			return list;
 		}
@@ -180,7 +180,7 @@ namespace UnityEngine
 			{
 				foreach (var script in go.components.OfType<MonoBehaviour>().ToArray())
 				{
-					if (script.awoken && script.enabled && !script.destroyed) Host.Call(script, message, other);
+					if (script.awoken && !script.destroyed) Host.Call(script, message, other);
 				}
 			}
 		}

@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1f; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public enum KeyCode { None = 0, Escape = 27 }
 
@@ -181,7 +181,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { values[key] = value; }
 
-		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save()
 		{
@@ -204,7 +203,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public byte[] bytes { get; internal set; }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 
 	public class AudioClip : Object
@@ -264,7 +262,6 @@ namespace UnityEngine
 	{
 		public string text { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url)
 		{
