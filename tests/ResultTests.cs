@@ -117,7 +117,7 @@ namespace Tests
 			Assert.Equal("<size=82>60</size>枚GET", Text("TextCoin"));
 			Assert.Equal("nothing to tap: tap ButtonMovieAD\n", Do("tap ButtonMovieAD"));
 			Assert.Equal(60, PlayerPrefsManager.CountCoin);
-			for (int clear = 6; clear <= 10; clear++) Do(new[] { "tap ButtonMap", "wait 0.5", "tap StageButton1", "tap ButtonStart", "wait 0.5", "tap ButtonCloseHowtoplay" }.Concat(ClearStage).ToArray());
+			for (int clear = 6; clear <= 10; clear++) PlayForest1(ClearStage);
 			Assert.Equal(210, PlayerPrefsManager.CountCoin);
 			Assert.Null(Do("tap ButtonMovieAD"));
 			Assert.Equal(240, PlayerPrefsManager.CountCoin);
