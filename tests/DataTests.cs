@@ -48,6 +48,8 @@ namespace Tests
 			Assert.Equal(stage, StageData.DecryptData(StageData.CryptData(stage)));
 			Assert.Equal(starCoin, StarCoinData.DecryptData(StarCoinData.CryptData(starCoin)));
 			Assert.NotEqual(stage, System.Text.Encoding.UTF8.GetString(StageData.CryptData(stage)));
+			var bytes = System.Text.Encoding.UTF8.GetBytes(stage);
+			Assert.Equal(bytes, AesCryptography.Decrypt(AesCryptography.Encrypt(bytes, "key", "iv"), "key", "iv"));
 		}
 
 		[Fact]

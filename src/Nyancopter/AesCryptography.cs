@@ -71,7 +71,9 @@ namespace Nyancopter
 				{
 					using (CryptoStream cs = new CryptoStream(ms, transform, CryptoStreamMode.Read))
 					{
-						cs.Read(decrypt, 0, decrypt.Length);
+						int length = 0, read;
+						while ((read = cs.Read(decrypt, length, decrypt.Length - length)) > 0) length += read;
+						Array.Resize(ref decrypt, length);
 					}
 				}
 				
