@@ -94,6 +94,17 @@ namespace Tests
 			Do("wait 1");
 			Assert.Equal("GameOver", Application.loadedLevelName);
 			NoExceptions();
+			Host.Reset();
+			Scenes.Register();
+			Start("FieldMap");
+			Do("wait 0.1", "tap StageButton1", "tap ButtonSelect5", "tap ButtonStart", "wait 0.5", "tap ButtonCloseHowtoplay");
+			Do("touch 900 960", "wait 0.4", "release", "wait 0.45", "touch 100 960", "wait 0.4", "touch 900 960", "wait 0.4", "touch 100 960", "wait 0.1", "release", "wait 1.05");
+			// Landed with both mice before the two seconds were up: the goal stays.
+			Assert.Contains("state=Goal animation=LandingLeft", Screen());
+			Assert.Equal("2.75", Text("TextGameTimer"));
+			Do("wait 0.3");
+			Assert.Equal("Goal", Application.loadedLevelName);
+			NoExceptions();
 		}
 
 		[Fact]

@@ -72,8 +72,11 @@ public class PlayerRobot : Player {
     // ここのwait秒数でダメージ時の無敵秒数調整。
     yield return new WaitForSeconds(2f);
 
-    controller.State = GameState.Play;
-    animator.Play("Dummy");
+    // A goal reached while invincible stays the goal.
+    if(controller.State == GameState.Invincible){
+      controller.State = GameState.Play;
+      animator.Play("Dummy");
+    }
 
     // 2回目に当たった時アウト
     damage = true;
