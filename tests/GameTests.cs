@@ -58,6 +58,14 @@ namespace Tests
 			Assert.Equal(-flown[0], flown[1], 2);
 			Assert.Equal(1.5f * flown[0], flown[2], 1);
 			NoExceptions();
+			Host.Reset();
+			Scenes.Register();
+			ToStage(1, "tap ButtonCloseHowtoplay", "touch 900 960 100 960", "wait 0.3");
+			var at = Cat;
+			Do("touch 900 960", "wait 0.1");
+			// Lifting the boosting finger leaves the cat climbing at the speed it has reached.
+			Assert.Equal(Cat.x - at.x, Cat.y - at.y, 2);
+			Assert.True(Cat.x - at.x > flown[0] / 3);
 		}
 
 		[Fact]

@@ -139,7 +139,7 @@ public class Player : MonoBehaviour {
         boostState = false;
       }
        
-    }else{
+    }else if(moveTouchFingerId == touchFingerId){
       if(touchState){
         // Releasing resets the start time, so the speed ramp begins again on the next touch.
         moveStartTime = Time.time;
@@ -147,6 +147,9 @@ public class Player : MonoBehaviour {
 
       // グライダーオフ
       touchState = false;
+      boostState = false;
+    }else{
+      // Lifting a later finger ends only the boost.
       boostState = false;
     }
   }
