@@ -73,7 +73,7 @@ namespace Tests
 			Goal(2, 5.0f);
 			Assert.Equal(8, PlayerPrefsManager.MaxEnableStageForest);
 			Goal(40, 1.0f, FieldStage.Snow);
-			Assert.Equal(360, PlayerPrefsManager.MaxEnableStageSnow);
+			Assert.Equal(40, PlayerPrefsManager.MaxEnableStageSnow);
 			Assert.Null(GameObject.Find("ButtonNext"));
 			Do("key escape", "wait 0.1");
 			Assert.Equal("FieldMap", Application.loadedLevelName);

@@ -452,11 +452,11 @@ namespace Nyancopter
         void UpdateEnableStage()
         {
             // Clearing a stage unlocks up to three stages ahead, e.g. clearing 10 allows 13; past
-            // 40 the value jumps to 360, and the saved maximum never goes down.
+            // 40 the value stays at 40, and the saved maximum never goes down.
             int number = Singleton<GameManager>.Instance.PlayStageNumber + 3;
             if (number > 40)
             {
-                number = 360;
+                number = 40;
             }
             switch (Singleton<GameManager>.Instance.PlayFieldStage)
             {
