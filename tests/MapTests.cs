@@ -154,7 +154,7 @@ namespace Tests
 			Assert.Equal("2", Text("TextStage"));
 			Assert.Equal(TwoStars, Stars("DialogCharacterSelect(Clone)"));
 			Assert.Equal(new[] { "5.00秒以内にクリア", "8.00秒以内にクリア", "クリア" }, new[] { Text("TextStarCondition3"), Text("TextStarCondition2"), Text("TextStarCondition1") });
-			Assert.Equal("6.50", Text("TextBestTime").Trim());
+			Assert.Equal("6.50", Text("TextBestTime"));
 			Do("tap ButtonSelect3", "tap ButtonMovie");
 			Assert.Equal("SelectedImage3", Sprite("ImageSelected"));
 			Assert.Equal("マッチョねこのせつめい", Text("TextSelectedDescription"));

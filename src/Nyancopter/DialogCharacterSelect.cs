@@ -115,7 +115,7 @@ namespace Nyancopter
             // "0.00" is shown instead.
             if (countStar > 0)
             {
-                TextBestTime.GetComponent<Text>().text = string.Format("{0: 0.00}", bestTimes[stageNumber - 1]);
+                TextBestTime.GetComponent<Text>().text = string.Format("{0:0.00}", bestTimes[stageNumber - 1]);
             }
             else
             {
