@@ -31,6 +31,10 @@ public class WallCollider : MonoBehaviour {
   /// </summary>
   private void OnTriggerStay2D(Collider2D other){
 
+    if(controller == null){
+      return;
+    }
+
     if(controller.State == GameState.GameOver ||controller.State == GameState.Goal){
       return;
     }
