@@ -6,7 +6,7 @@ public class DialogPause : MonoBehaviour {
   public GameState PrevState { get; set; }
 
   public void ClickResume(){
-    Belravio.Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+    SoundManager.Instance.PlaySE("se_select_button");
     GameController.FindGameController().State = PrevState;
     // Restores the time scale that OnPause set to zero, so resumed play runs at normal speed;
     // under the how-to dialog time stays stopped until that dialog is closed.
@@ -15,7 +15,7 @@ public class DialogPause : MonoBehaviour {
   }
 
   public void ClickMap(){
-    Belravio.Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+    SoundManager.Instance.PlaySE("se_select_button");
     // Reset before loading the map, otherwise the next scene would start frozen.
     Time.timeScale = 1f;
     Application.LoadLevel("FieldMap");

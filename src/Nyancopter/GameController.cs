@@ -30,18 +30,18 @@ public class GameController : MonoBehaviour {
     noiseCount = 1;
 
     // In debug builds, a scene started directly still gets a character.
-    if(Debug.isDebugBuild && Singleton<GameManager>.Instance.PlayerConfig == null){
-      Singleton<GameManager>.Instance.PlayerConfig = DebugPlayerConfig;
+    if(Debug.isDebugBuild && GameManager.Instance.PlayerConfig == null){
+      GameManager.Instance.PlayerConfig = DebugPlayerConfig;
     }
 
   }
 
   private void Start(){
 
-    TextStageNumber.GetComponent<Text>().text = Singleton<GameManager>.Instance.PlayStageNumber.ToString();
+    TextStageNumber.GetComponent<Text>().text = GameManager.Instance.PlayStageNumber.ToString();
 
-    Log.D("録画: {0}", Singleton<GameManager>.Instance.IsRecMovie);
-    if(Singleton<GameManager>.Instance.IsRecMovie){
+    Log.D("録画: {0}", GameManager.Instance.IsRecMovie);
+    if(GameManager.Instance.IsRecMovie){
       LobiRecBridge.SetGameSoundVolume(1f);
       // Captures one frame out of every two.
       LobiRecBridge.SetCapturePerFrame(2);
@@ -54,28 +54,28 @@ public class GameController : MonoBehaviour {
     int n = rand.Next(5);
     switch(n){
     case 0:
-      Singleton<SoundManager>.Instance.PlayBGM("bgm_game_1");
+      SoundManager.Instance.PlayBGM("bgm_game_1");
       break;
     case 1:
-      Singleton<SoundManager>.Instance.PlayBGM("bgm_game_2");
+      SoundManager.Instance.PlayBGM("bgm_game_2");
       break;
     case 2:
-      Singleton<SoundManager>.Instance.PlayBGM("bgm_game_3");
+      SoundManager.Instance.PlayBGM("bgm_game_3");
       break;
     case 3:
-      Singleton<SoundManager>.Instance.PlayBGM("bgm_game_4");
+      SoundManager.Instance.PlayBGM("bgm_game_4");
       break;
     case 4:
     default:
-      Singleton<SoundManager>.Instance.PlayBGM("bgm_game_5");
+      SoundManager.Instance.PlayBGM("bgm_game_5");
       break;
     }
 
-    if(Singleton<GameManager>.Instance.PlayFieldStage == FieldStage.Forest){
+    if(GameManager.Instance.PlayFieldStage == FieldStage.Forest){
 
       // The first three forest stages open the how-to dialog with time frozen. Closing it returns
       // to Ready and normal speed.
-      if(Singleton<GameManager>.Instance.PlayStageNumber == 1 || Singleton<GameManager>.Instance.PlayStageNumber == 2 || Singleton<GameManager>.Instance.PlayStageNumber == 3){
+      if(GameManager.Instance.PlayStageNumber == 1 || GameManager.Instance.PlayStageNumber == 2 || GameManager.Instance.PlayStageNumber == 3){
 
         State = GameState.HowToPlay;
         Time.timeScale = 0f;
@@ -100,7 +100,7 @@ public class GameController : MonoBehaviour {
 
       // Plays one noise at each 20-second mark: 20, 40, 60 and so on.
       if(time > 20 * noiseCount){
-        Singleton<SoundManager>.Instance.PlaySE("se_game_noise");
+        SoundManager.Instance.PlaySE("se_game_noise");
         noiseCount++;
       }
     }
@@ -114,7 +114,7 @@ public class GameController : MonoBehaviour {
     if(GameObject.Find("GameManager") == null){
       return;
     }
-    if(Singleton<GameManager>.Instance.IsRecMovie){
+    if(GameManager.Instance.IsRecMovie){
       Log.D("Stop Captureing");
       LobiRecBridge.StopCapturing();
     }
@@ -130,7 +130,7 @@ public class GameController : MonoBehaviour {
   }
 
   public void SetupPlayer(Vector2 playerStartPosition, float limitTopCameraPositionY){
-    Player = Instantiate<GameObject>(Singleton<GameManager>.Instance.PlayerConfig.PlayerPrefab);
+    Player = Instantiate<GameObject>(GameManager.Instance.PlayerConfig.PlayerPrefab);
     // Raised by half the sprite height so the sprite's bottom sits on the start position.
     float playerHalfY = Player.GetComponent<SpriteRenderer>().bounds.size.y * 0.5f;
     Player.transform.position = new Vector2(playerStartPosition.x, playerStartPosition.y + playerHalfY);
@@ -165,7 +165,7 @@ public class GameController : MonoBehaviour {
       time = 999.99f;
     }
     TextGameTimer.GetComponent<Text>().text = string.Format("{0:0.00}", time);
-    Singleton<GameManager>.Instance.GoalTime = time;
+    GameManager.Instance.GoalTime = time;
   }
 
   public void GoalAnimFinish(){

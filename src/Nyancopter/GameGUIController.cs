@@ -16,7 +16,7 @@ public class GameGUIController : MonoBehaviour {
 
     NativePlugin.SendAnalyticsScreen("ゲーム");
 
-    switch(Singleton<GameManager>.Instance.PlayFieldStage){
+    switch(GameManager.Instance.PlayFieldStage){
     case FieldStage.Forest:
       ImageBackground.GetComponent<Image>().sprite = BackgroundForest;
       break;
@@ -41,7 +41,7 @@ public class GameGUIController : MonoBehaviour {
   }
 
   public void ClickPause(){
-    Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+    SoundManager.Instance.PlaySE("se_select_button");
     OnPause();
   }
 

@@ -22,8 +22,8 @@ namespace Nyancopter
         {
             NativePlugin.SendAnalyticsScreen("ゲームオーバー");
             // BGMを流さない
-            Singleton<SoundManager>.Instance.StopBGM();
-            Singleton<SoundManager>.Instance.PlaySE("se_result_failure");
+            SoundManager.Instance.StopBGM();
+            SoundManager.Instance.PlaySE("se_result_failure");
 
             // The banner is hidden while this screen is up. OnDestroy shows it again only if it
             // was found here.
@@ -35,7 +35,7 @@ namespace Nyancopter
             }
 
             // ステージ
-            TextStageNumber.GetComponent<Text>().text = Singleton<GameManager>.Instance.PlayStageNumber.ToString();
+            TextStageNumber.GetComponent<Text>().text = GameManager.Instance.PlayStageNumber.ToString();
 
             // A stage counts as cleared when it has at least one star. Uncleared stages show 0.00
             // instead of a stored time.
@@ -67,19 +67,19 @@ namespace Nyancopter
         public void ClickRetry()
         {
             Log.D("Click Retry");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
 
             NativePlugin.HideRectangleAD();
 
             int[] count = GetCountStars();
             // Stage numbers are 1-based, while the star array is 0-based.
-            int starCount = count[Singleton<GameManager>.Instance.PlayStageNumber - 1];
+            int starCount = count[GameManager.Instance.PlayStageNumber - 1];
 
             GameObject popupObject = Instantiate(DialogCharacterSelectPrefab);
             DialogCharacterSelect popup = popupObject.GetComponent<DialogCharacterSelect>();
             popup.SetStage(
-                Singleton<GameManager>.Instance.PlayFieldStage,
-                Singleton<GameManager>.Instance.PlayStageNumber,
+                GameManager.Instance.PlayFieldStage,
+                GameManager.Instance.PlayStageNumber,
                 starCount
             );
             // The rectangle ad returns if the dialog is closed, and is removed for good when play
@@ -93,7 +93,7 @@ namespace Nyancopter
         public void ClickMap()
         {
             Log.D("Click Map");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
 
             NativePlugin.RemoveRectangleAD();
             Application.LoadLevel("FieldMap");
@@ -102,12 +102,12 @@ namespace Nyancopter
         public void ClickTweet()
         {
             Log.D("Click Tweet");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
 
             NativePlugin.DisablePopupAd();
 
             var stageString = "";
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
             case FieldStage.Forest:
                 stageString = "もり";
@@ -122,7 +122,7 @@ namespace Nyancopter
                 // A field outside the three known ones throws instead of posting an empty name.
                 throw new UnityException("Invalid Stage Filed");
             }
-            var tweetString = string.Format("ムズい。。ↀωↀ …{0}のステージ{1}をクリア失敗！ あんなにシッポを回したのに・・・ #にゃんコプター {2}", stageString, Singleton<GameManager>.Instance.PlayStageNumber, "https://social.example/status/photo/1");
+            var tweetString = string.Format("ムズい。。ↀωↀ …{0}のステージ{1}をクリア失敗！ あんなにシッポを回したのに・・・ #にゃんコプター {2}", stageString, GameManager.Instance.PlayStageNumber, "https://social.example/status/photo/1");
 
             SNS.PostTwitter(tweetString, "http://app.example/", (SNSResult result) => {
                 switch (result)
@@ -148,19 +148,19 @@ namespace Nyancopter
         public void ClickMovie()
         {
             Log.D("Click Movie");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
 
             NativePlugin.DisablePopupAd();
 
             // The id joins the field enum name and the stage number, for example "Forest_3".
-            string playId = string.Format("{0}_{1}", Singleton<GameManager>.Instance.PlayFieldStage, Singleton<GameManager>.Instance.PlayStageNumber);
+            string playId = string.Format("{0}_{1}", GameManager.Instance.PlayFieldStage, GameManager.Instance.PlayStageNumber);
             LobiRecBridge.PresentLobiPlay("", playId, false, "");
         }
 
         // 該当ステージの獲得した星の数を取得
         private int[] GetCountStars()
         {
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
             case FieldStage.Forest:
                 return PlayerPrefsManager.CountStarForest;
@@ -177,14 +177,14 @@ namespace Nyancopter
         private bool IsCleared()
         {
             int[] count = GetCountStars();
-            return count[Singleton<GameManager>.Instance.PlayStageNumber - 1] > 0;
+            return count[GameManager.Instance.PlayStageNumber - 1] > 0;
         }
 
         // 該当ステージのベストタイムを取得
         private float GetBestTime()
         {
             float[] bestTimes;
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
             case FieldStage.Forest:
                 bestTimes = PlayerPrefsManager.BestTimeForest;
@@ -199,7 +199,7 @@ namespace Nyancopter
                 throw new UnityException("Invalid Stage Filed");
             }
             // Same 1-based stage index as the star arrays.
-            return bestTimes[Singleton<GameManager>.Instance.PlayStageNumber-1];
+            return bestTimes[GameManager.Instance.PlayStageNumber-1];
         }
 
     }

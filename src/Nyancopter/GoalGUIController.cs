@@ -47,8 +47,8 @@ namespace Nyancopter
             NativePlugin.SendAnalyticsScreen("ゲームクリア");
 
             /* サウンド */
-            Singleton<SoundManager>.Instance.StopBGM();
-            Singleton<SoundManager>.Instance.PlaySE("se_result_success");
+            SoundManager.Instance.StopBGM();
+            SoundManager.Instance.PlaySE("se_result_success");
 
             // The banner is looked up by name and may be absent, so it is hidden only when found
             // and re-shown in OnDestroy only if it was found here.
@@ -59,10 +59,10 @@ namespace Nyancopter
                 adBanner.Hide();
             }
 
-            Log.D("Stage: {0}", Singleton<GameManager>.Instance.PlayStageNumber);
+            Log.D("Stage: {0}", GameManager.Instance.PlayStageNumber);
 
             /* キャンペーン表示切替え */
-            if (Singleton<GameManager>.Instance.PlayStageNumber == 40 && Singleton<CampaignManager>.Instance.IsDuringCampaign())
+            if (GameManager.Instance.PlayStageNumber == 40 && CampaignManager.Instance.IsDuringCampaign())
             {
                 ImageCharacter.SetActive(false);
                 ButtonCampaign.SetActive(true);
@@ -80,7 +80,7 @@ namespace Nyancopter
             }
 
             /* ButtonNextの表示切替え */
-            if (Singleton<GameManager>.Instance.PlayStageNumber >= 40)
+            if (GameManager.Instance.PlayStageNumber >= 40)
             {
                 ButtonNext.SetActive(false);
             }
@@ -89,7 +89,7 @@ namespace Nyancopter
                 ButtonNext.SetActive(true);
             }
 
-            if (Singleton<GameManager>.Instance.IsRecMovie)
+            if (GameManager.Instance.IsRecMovie)
             {
                 ButtonPostMovie.SetActive(true);
             }
@@ -99,24 +99,24 @@ namespace Nyancopter
             }
 
             /* ステージ数表示 */
-            TextStageNumber.GetComponent<Text>().text = Singleton<GameManager>.Instance.PlayStageNumber.ToString();
+            TextStageNumber.GetComponent<Text>().text = GameManager.Instance.PlayStageNumber.ToString();
             /* クリア時間表示 */
-            TextGoalTime.GetComponent<Text>().text = string.Format("{0:0.00}", Singleton<GameManager>.Instance.GoalTime);
+            TextGoalTime.GetComponent<Text>().text = string.Format("{0:0.00}", GameManager.Instance.GoalTime);
             /* ベストタイム表示、更新処理 */
             var bestTimes = GetBestTimes();
             // Stage numbers are 1-based and the saved arrays 0-based; stage 1 uses index 0.
-            int position = Singleton<GameManager>.Instance.PlayStageNumber - 1;
+            int position = GameManager.Instance.PlayStageNumber - 1;
             // Lower time is better, so the saved value is replaced only by a strictly faster
             // clear.
-            if (Singleton<GameManager>.Instance.GoalTime < bestTimes[position])
+            if (GameManager.Instance.GoalTime < bestTimes[position])
             {
-                bestTimes[position] = Singleton<GameManager>.Instance.GoalTime;
+                bestTimes[position] = GameManager.Instance.GoalTime;
                 UpdateBestTime(bestTimes);
             }
             TextBestTime.GetComponent<Text>().text = string.Format("{0:0.00}", bestTimes[position]);
 
             /* 星、星の枚数更新処理 */
-            var starCoinData = StarCoinData.CreateFromStage(Singleton<GameManager>.Instance.PlayFieldStage, Singleton<GameManager>.Instance.PlayStageNumber);
+            var starCoinData = StarCoinData.CreateFromStage(GameManager.Instance.PlayFieldStage, GameManager.Instance.PlayStageNumber);
             // GetStar never returns below 1, so at least the first star is always lit.
             int currentStar = GetStar(starCoinData);
             // Checks run from 3 down and are not exclusive, so 3 stars also lights stars 2 and 1.
@@ -168,17 +168,17 @@ namespace Nyancopter
                 PlayerPrefsManager.ReleasedStageVolcano = true;
             }
 
-            Singleton<GameManager>.Instance.SendRanking();
+            GameManager.Instance.SendRanking();
 
             NativePlugin.ShowRectangleAD(ObjCanvas, ObjContent);
 
             // The ad button appears on every fifth result while a video ad is available, and the
             // counter resets only when it is shown; if no ad is available at count 5 or more, the
             // next result tries again.
-            videoAdType = Singleton<VideoAdManager>.Instance.GetAdType();
+            videoAdType = VideoAdManager.Instance.GetAdType();
             var count = PlayerPrefsManager.CountMovieAD;
             count++;
-            if (count >= 5 && Singleton<VideoAdManager>.Instance.CanShowVideoAd(videoAdType))
+            if (count >= 5 && VideoAdManager.Instance.CanShowVideoAd(videoAdType))
             {
                 count = 0;
                 ButtonMovieAD.SetActive(true);
@@ -207,7 +207,7 @@ namespace Nyancopter
         {
             Log.D("Click Map");
             NativePlugin.SendAnalyticsEvent("GameClear", "Tap", "マップへ");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.RemoveRectangleAD();
             Application.LoadLevel("FieldMap");
         }
@@ -216,17 +216,17 @@ namespace Nyancopter
         {
             Log.D("Click Next");
             NativePlugin.SendAnalyticsEvent("GameClear", "Tap", "次へ");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.HideRectangleAD();
             // The next stage's saved stars are read at index stageNumber - 1; this button is
             // hidden from stage 40 on, so the index stays inside the field arrays.
-            int stageNumber = Singleton<GameManager>.Instance.PlayStageNumber + 1;
+            int stageNumber = GameManager.Instance.PlayStageNumber + 1;
             var starCountStars = GetCountStars();
             int starCount = starCountStars[stageNumber - 1];
 
             var obj = Instantiate(DialogCharacterSelectPrefab);
             var dialog = obj.GetComponent<DialogCharacterSelect>();
-            dialog.SetStage(Singleton<GameManager>.Instance.PlayFieldStage, stageNumber, starCount);
+            dialog.SetStage(GameManager.Instance.PlayFieldStage, stageNumber, starCount);
             // The rectangle ad is hidden while the dialog is open, shown again if it is closed,
             // and removed when play starts.
             dialog.setCallbackClose(() => {
@@ -239,11 +239,11 @@ namespace Nyancopter
         {
             Log.D("Click Tweet");
             NativePlugin.SendAnalyticsEvent("GameClear", "Tap", "Twitter");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.DisablePopupAd();
 
             string stageName;
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
                 case FieldStage.Forest:
                     stageName = "もり";
@@ -259,7 +259,7 @@ namespace Nyancopter
                     throw new UnityException("Invalid Stage Filed");
             }
             string message = string.Format("やった！٩( ‘ω’ )و{0}のステージ{1}をクリア！シッポを回して空を飛ぶ！ #にゃんコプター {2}",
-                stageName, Singleton<GameManager>.Instance.PlayStageNumber,
+                stageName, GameManager.Instance.PlayStageNumber,
                 "https://twitter.com/sample_event/status/697994651957997568/photo/1");
             SNS.PostTwitter(message, "http://bit.ly/nyancopter", result =>
             {
@@ -285,17 +285,17 @@ namespace Nyancopter
 
         public void ClickPostMovie()
         {
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.SendAnalyticsEvent("GameClear", "Tap", "動画共有");
             NativePlugin.DisablePopupAd();
 
             // Score is hundredths of a second, truncated: 12.345 s gives 1234.
-            int score = (int)(Singleton<GameManager>.Instance.GoalTime * 100f);
+            int score = (int)(GameManager.Instance.GoalTime * 100f);
             // Category combines field name and stage, e.g. Forest_12, so each stage posts to its
             // own group.
-            string category = string.Format("{0}_{1}", Singleton<GameManager>.Instance.PlayFieldStage, Singleton<GameManager>.Instance.PlayStageNumber);
+            string category = string.Format("{0}_{1}", GameManager.Instance.PlayFieldStage, GameManager.Instance.PlayStageNumber);
             string stageName = string.Empty;
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
                 case FieldStage.Forest:
                     stageName = "もりステージ";
@@ -307,7 +307,7 @@ namespace Nyancopter
                     stageName = "かざんステージ";
                     break;
             }
-            string title = string.Format("{0}{1}", stageName, Singleton<GameManager>.Instance.PlayStageNumber);
+            string title = string.Format("{0}{1}", stageName, GameManager.Instance.PlayStageNumber);
 
             Kayac.Lobi.SDK.LobiRecBridge.PresentLobiPost(title, string.Empty, score, category);
         }
@@ -316,7 +316,7 @@ namespace Nyancopter
         {
             Log.D("Click Campaign");
             NativePlugin.SendAnalyticsEvent("GameClear", "Tap", "キャンペーン応募");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.HideRectangleAD();
 
             var obj = Instantiate(DialogCampaignPrefab);
@@ -330,16 +330,16 @@ namespace Nyancopter
 
         public void ClickMovieAD()
         {
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.SendAnalyticsEvent("GameClear", "Tap", "動画広告");
             NativePlugin.DisablePopupAd();
 
-            Singleton<VideoAdManager>.Instance.ShowVideoAd(videoAdType);
+            VideoAdManager.Instance.ShowVideoAd(videoAdType);
         }
 
         float[] GetBestTimes()
         {
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
                 case FieldStage.Forest:
                     return PlayerPrefsManager.BestTimeForest;
@@ -354,7 +354,7 @@ namespace Nyancopter
 
         void UpdateBestTime(float[] bestTimes)
         {
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
                 case FieldStage.Forest:
                     PlayerPrefsManager.BestTimeForest = bestTimes;
@@ -373,7 +373,7 @@ namespace Nyancopter
         /// </summary>
         int GetStar(StarCoinData starCoinData)
         {
-            float goalTime = Singleton<GameManager>.Instance.GoalTime;
+            float goalTime = GameManager.Instance.GoalTime;
             if (goalTime <= starCoinData.time3)
             {
                 return 3;
@@ -387,7 +387,7 @@ namespace Nyancopter
 
         int[] GetCountStars()
         {
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
                 case FieldStage.Forest:
                     return PlayerPrefsManager.CountStarForest;
@@ -402,7 +402,7 @@ namespace Nyancopter
 
         void UpdateCountSars(int[] countStars)
         {
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
                 case FieldStage.Forest:
                     PlayerPrefsManager.CountStarForest = countStars;
@@ -453,12 +453,12 @@ namespace Nyancopter
         {
             // Clearing a stage unlocks up to three stages ahead, e.g. clearing 10 allows 13; past
             // 40 the value stays at 40, and the saved maximum never goes down.
-            int number = Singleton<GameManager>.Instance.PlayStageNumber + 3;
+            int number = GameManager.Instance.PlayStageNumber + 3;
             if (number > 40)
             {
                 number = 40;
             }
-            switch (Singleton<GameManager>.Instance.PlayFieldStage)
+            switch (GameManager.Instance.PlayFieldStage)
             {
                 case FieldStage.Forest:
                     if (PlayerPrefsManager.MaxEnableStageForest < number)

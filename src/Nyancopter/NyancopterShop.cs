@@ -10,7 +10,7 @@ namespace Nyancopter
         /* 完了ダイアログののCloseボタン押下 */
         public void ClickClose()
         {
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             gameObject.SetActive(false);
         }
     }
@@ -32,7 +32,7 @@ namespace Nyancopter
         public void ClickClose()
         {
             Log.D("Click Close");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             gameObject.SetActive(false);
         }
 
@@ -40,7 +40,7 @@ namespace Nyancopter
         public void ClickPurchase()
         {
             Log.D("Click Purchase");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             /* コイン消費 */
             int coin = PlayerPrefsManager.CountCoin;
             // Cost is taken without a check here; PurchaseCharacter checks the balance before this
@@ -83,7 +83,7 @@ namespace Nyancopter
         /* コイン足りないダイアログのCloseボタン押下 */
         public void ClickClose()
         {
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             gameObject.SetActive(false);
         }
     }
@@ -111,7 +111,7 @@ namespace Nyancopter
         public void ClickCharacter()
         {
             Log.D("Click Character id:{0}", characterConfig.Id);
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             Controller.PurchaseCharacter(this);
         }
 
@@ -135,7 +135,7 @@ namespace Nyancopter
         {
             NativePlugin.SendAnalyticsScreen("ショップ");
             /* サウンド */
-            Singleton<SoundManager>.Instance.PlayBGM("bgm_others");
+            SoundManager.Instance.PlayBGM("bgm_others");
             int coin = PlayerPrefsManager.CountCoin;
             Coin.GetComponent<Text>().text = string.Format("{0:#,0}", coin);
         }
@@ -144,7 +144,7 @@ namespace Nyancopter
         public void ClickBack()
         {
             Log.D("Click Back");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             Application.LoadLevel("FieldMap");
         }
 

@@ -215,7 +215,7 @@ public class Player : MonoBehaviour {
 
   public virtual void CollideBlock(){
 
-    Singleton<SoundManager>.Instance.PlaySE("se_game_failure");
+    SoundManager.Instance.PlaySE("se_game_failure");
 
     controller.State = GameState.GameOver;
 
@@ -239,9 +239,9 @@ public class Player : MonoBehaviour {
     controller.CatchMouse();
 
     if(controller.IsAllCachedMouse()){
-      Singleton<SoundManager>.Instance.PlaySE("se_get_all_mouse");
+      SoundManager.Instance.PlaySE("se_get_all_mouse");
     }else{
-      Singleton<SoundManager>.Instance.PlaySE("se_get_mouse");
+      SoundManager.Instance.PlaySE("se_get_mouse");
     }
   }
 

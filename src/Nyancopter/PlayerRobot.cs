@@ -43,7 +43,7 @@ public class PlayerRobot : Player {
 
     if(damage){
 
-      Belravio.Singleton<SoundManager>.Instance.PlaySE("se_game_failure");
+      SoundManager.Instance.PlaySE("se_game_failure");
 
       controller.State = GameState.GameOver;
 

@@ -48,7 +48,7 @@ namespace Nyancopter
             {
                 StartCoroutine(CreateDebug());
             }else{
-                StageData stageData = StageData.createFromJSON(Belravio.Singleton<GameManager>.Instance.PlayFieldStage, Belravio.Singleton<GameManager>.Instance.PlayStageNumber);
+                StageData stageData = StageData.createFromJSON(GameManager.Instance.PlayFieldStage, GameManager.Instance.PlayStageNumber);
                 Create(stageData);
             }
         }
@@ -56,8 +56,8 @@ namespace Nyancopter
         IEnumerator CreateDebug()
         {
             string field = string.Empty;
-            int stageNumber = Belravio.Singleton<GameManager>.Instance.PlayStageNumber;
-            switch (Belravio.Singleton<GameManager>.Instance.PlayFieldStage)
+            int stageNumber = GameManager.Instance.PlayStageNumber;
+            switch (GameManager.Instance.PlayFieldStage)
             {
             case FieldStage.Forest:
                 field = "forest";
@@ -98,8 +98,8 @@ namespace Nyancopter
             blackBg.GetComponent<Transform>().localScale = new Vector2(30, worldTop);
 
             GameObject blockPrefab = null;
-            int playStageNum = Belravio.Singleton<GameManager>.Instance.PlayStageNumber;
-            switch (Belravio.Singleton<GameManager>.Instance.PlayFieldStage)
+            int playStageNum = GameManager.Instance.PlayStageNumber;
+            switch (GameManager.Instance.PlayFieldStage)
             {
             case FieldStage.Forest:
                 blockPrefab = BlockForestPrefab;

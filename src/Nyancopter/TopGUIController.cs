@@ -17,13 +17,13 @@ namespace Nyancopter
         {
             // The start button turns into the campaign version only once campaign data has loaded
             // and a campaign is running.
-            Singleton<CampaignManager>.Instance.LoadCampaign(() =>
+            CampaignManager.Instance.LoadCampaign(() =>
             {
                 Log.D("キャンペーンデータ取得完了");
-                if (Singleton<CampaignManager>.Instance.IsDuringCampaign())
+                if (CampaignManager.Instance.IsDuringCampaign())
                 {
                     Log.D("キャンペーン期間中");
-                    Log.D(Singleton<CampaignManager>.Instance.GetCampaignText());
+                    Log.D(CampaignManager.Instance.GetCampaignText());
                     ButtonStart.GetComponent<Image>().sprite = SpriteStartCampaign;
                 }
                 else
@@ -37,7 +37,7 @@ namespace Nyancopter
         {
             NativePlugin.SendAnalyticsScreen("トップ");
             /* サウンド */
-            Singleton<SoundManager>.Instance.PlayBGM("bgm_others");
+            SoundManager.Instance.PlayBGM("bgm_others");
             /* サウンド有効化の設定反映 */
             SetButtonSoundState();
         }
@@ -46,8 +46,8 @@ namespace Nyancopter
         {
             Log.D("Click Start");
             /* ロード */
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
-            Singleton<GameManager>.Instance.LoadSceneAsync("FieldMap");
+            SoundManager.Instance.PlaySE("se_select_button");
+            GameManager.Instance.LoadSceneAsync("FieldMap");
         }
 
         /* サウンドボタン押下 */
@@ -55,7 +55,7 @@ namespace Nyancopter
         {
             Log.D("Click Sound");
             NativePlugin.SendAnalyticsEvent("Top", "Tap", "音量");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             /* OnOff切替え */
             PlayerPrefsManager.SoundEnable = !PlayerPrefsManager.SoundEnable;
             /* ボタンの画像切替え */
@@ -63,11 +63,11 @@ namespace Nyancopter
             /* 音の状態切替え */
             if (PlayerPrefsManager.SoundEnable)
             {
-                Singleton<SoundManager>.Instance.PlayBGM("bgm_others");
+                SoundManager.Instance.PlayBGM("bgm_others");
             }
             else
             {
-                Singleton<SoundManager>.Instance.StopBGM();
+                SoundManager.Instance.StopBGM();
             }
         }
 
@@ -75,7 +75,7 @@ namespace Nyancopter
         {
             Log.D("Click Sound");
             NativePlugin.SendAnalyticsEvent("Top", "Tap", "プレイ動画");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.DisablePopupAd();
 
             Kayac.Lobi.SDK.LobiRecBridge.PresentLobiPlay();
@@ -85,7 +85,7 @@ namespace Nyancopter
         {
             Log.D("Click Sound");
             NativePlugin.SendAnalyticsEvent("Top", "Tap", "ランキング");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.DisablePopupAd();
 
             Kayac.Lobi.SDK.LobiRankingBridge.PresentRanking();
@@ -95,7 +95,7 @@ namespace Nyancopter
         {
             Log.D("Click Sound");
             NativePlugin.SendAnalyticsEvent("Top", "Tap", "Twitter");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.DisablePopupAd();
 
             string message = "激ムズ！にゃんコプターハマる！シッポを回して空を飛ぶ！ #にゃんコプター "
@@ -126,7 +126,7 @@ namespace Nyancopter
         {
             Log.D("Click Sound");
             NativePlugin.SendAnalyticsEvent("Top", "Tap", "ねこアプリ");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.DisablePopupAd();
 
             Application.OpenURL("https://play.google.com/store/apps/developer?id=SampleStudio");
@@ -136,7 +136,7 @@ namespace Nyancopter
         {
             Log.D("Click Hot To Play");
             NativePlugin.SendAnalyticsEvent("Top", "Tap", "操作説明");
-            Singleton<SoundManager>.Instance.PlaySE("se_select_button");
+            SoundManager.Instance.PlaySE("se_select_button");
 
             DialogHowToPlay.SetActive(true);
         }
