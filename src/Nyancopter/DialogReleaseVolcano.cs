@@ -15,7 +15,7 @@ namespace Nyancopter
             var starForest = PlayerPrefsManager.SumStarForest;
             var starSnow = PlayerPrefsManager.SumStarSnow;
             var starVolcano = PlayerPrefsManager.SumStarVolcano;
-            TextCountStar.text = string.Format("{0} / {1}", starForest + starSnow + starVolcano, 120);
+            TextCountStar.text = string.Format("{0} / {1}", starForest + starSnow + starVolcano, GameParam.CountStarReleaseVolcano);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Nyancopter
             Log.D("Click Review");
             SoundManager.Instance.PlaySE("se_select_button");
             NativePlugin.ReviewApp();
-            PlayerPrefsManager.CountReviewDialog = -1;
+            PlayerPrefsManager.CountReviewDialog = Constant.CountNeverShowReviewDialog;
             Destroy(gameObject);
         }
 
@@ -22,7 +22,7 @@ namespace Nyancopter
         {
             Log.D("Click Never Show");
             SoundManager.Instance.PlaySE("se_select_button");
-            PlayerPrefsManager.CountReviewDialog = -1;
+            PlayerPrefsManager.CountReviewDialog = Constant.CountNeverShowReviewDialog;
             Destroy(gameObject);
         }
 

@@ -105,7 +105,7 @@ namespace Nyancopter
             var starCount = sumStarForest + sumStarSnow + sumStarVolcano;
             Log.D("★数: {0}", starCount);
             // Total is shown out of 360 stars.
-            CountStar.GetComponent<Text>().text = string.Format("{0}/{1}", starCount, 360);
+            CountStar.GetComponent<Text>().text = string.Format("{0}/{1}", starCount, GameParam.MaxStarCount);
 
             // Reopens the field last played, falling back to forest.
             switch (GameManager.Instance.PlayFieldStage)
@@ -309,7 +309,7 @@ namespace Nyancopter
         {
             var countReview = PlayerPrefsManager.CountReviewDialog;
             Log.D("レビューダイアログのカウント（加算前）: {0}", countReview);
-            if (countReview == -1)
+            if (countReview == Constant.CountNeverShowReviewDialog)
             {
                 return false;
             }
@@ -317,7 +317,7 @@ namespace Nyancopter
             countReview++;
             // Once the threshold is reached the count stays as stored, so the prompt keeps showing
             // until a choice in DialogReview sets it.
-            if (countReview >= 5)
+            if (countReview >= Constant.CountShowReviewDialog)
             {
                 DialogReview.SetActive(true);
                 return true;

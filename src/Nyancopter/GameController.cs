@@ -93,8 +93,8 @@ public class GameController : MonoBehaviour {
       // Rounds to hundredths, so 12.3456 shows as 12.35. It is capped at 999.99 so the display
       // width stays fixed.
       float time = (float)Math.Round((Time.time - gameStartTime), 2, MidpointRounding.AwayFromZero);
-      if(time > 999.99f){
-        time = 999.99f;
+      if(time > GameParam.MaxTimer){
+        time = GameParam.MaxTimer;
       }
       TextGameTimer.GetComponent<Text>().text = string.Format("{0:0.00}", time);
 
@@ -161,8 +161,8 @@ public class GameController : MonoBehaviour {
 
     // Same rounding and cap as Update, so the shown time matches the stored GoalTime.
     float time = (float)Math.Round((Time.time - gameStartTime), 2, MidpointRounding.AwayFromZero);
-    if(time > 999.99f){
-      time = 999.99f;
+    if(time > GameParam.MaxTimer){
+      time = GameParam.MaxTimer;
     }
     TextGameTimer.GetComponent<Text>().text = string.Format("{0:0.00}", time);
     GameManager.Instance.GoalTime = time;

@@ -57,7 +57,7 @@ namespace Nyancopter
 				// scene can be opened directly without passing through stage selection.
 				this.PlayFieldStage = FieldStage.Forest;
 				this.PlayStageNumber = 1;
-				this.GoalTime = 999.99f;
+				this.GoalTime = GameParam.MaxTimer;
 			}
 
 			Screen.fullScreen = false;
@@ -135,11 +135,11 @@ namespace Nyancopter
 			// drops to 15.
 			if ("Game" == Application.loadedLevelName || "FieldMap" == Application.loadedLevelName)
 			{
-				Application.targetFrameRate = 30;
+				Application.targetFrameRate = GameParam.FPSHigh;
 			}
 			else
 			{
-				Application.targetFrameRate = 15;
+				Application.targetFrameRate = GameParam.FPSLow;
 			}
 		}
 

@@ -52,7 +52,7 @@ namespace Nyancopter
             // 星
             int starCount = PlayerPrefsManager.SumStarForest + PlayerPrefsManager.SumStarSnow + PlayerPrefsManager.SumStarVolcano;
             // 360 is the fixed total star count across all three fields.
-            TextStar.GetComponent<Text>().text = string.Format("{0}/{1}", starCount, 360);
+            TextStar.GetComponent<Text>().text = string.Format("{0}/{1}", starCount, GameParam.MaxStarCount);
 
             NativePlugin.ShowRectangleAD(ObjCanvas, ObjContent);
         }

@@ -62,7 +62,7 @@ namespace Nyancopter
             Log.D("Stage: {0}", GameManager.Instance.PlayStageNumber);
 
             /* キャンペーン表示切替え */
-            if (GameManager.Instance.PlayStageNumber == 40 && CampaignManager.Instance.IsDuringCampaign())
+            if (GameManager.Instance.PlayStageNumber == GameParam.MaxStageCount && CampaignManager.Instance.IsDuringCampaign())
             {
                 ImageCharacter.SetActive(false);
                 ButtonCampaign.SetActive(true);
@@ -80,7 +80,7 @@ namespace Nyancopter
             }
 
             /* ButtonNextの表示切替え */
-            if (GameManager.Instance.PlayStageNumber >= 40)
+            if (GameManager.Instance.PlayStageNumber >= GameParam.MaxStageCount)
             {
                 ButtonNext.SetActive(false);
             }
@@ -157,13 +157,13 @@ namespace Nyancopter
                         + PlayerPrefsManager.SumStarSnow
                         + PlayerPrefsManager.SumStarVolcano;
             // The shown maximum is fixed at 360.
-            TextSumStar.GetComponent<Text>().text = string.Format("{0}/{1}", sumStar, 360);
+            TextSumStar.GetComponent<Text>().text = string.Format("{0}/{1}", sumStar, GameParam.MaxStarCount);
 
             /* 解放中ステージ数更新処理 */
             UpdateEnableStage();
 
             /* 休火山解放チェック処理 */
-            if (120 <= sumStar)
+            if (GameParam.CountStarReleaseVolcano <= sumStar)
             {
                 PlayerPrefsManager.ReleasedStageVolcano = true;
             }
@@ -178,7 +178,7 @@ namespace Nyancopter
             videoAdType = VideoAdManager.Instance.GetAdType();
             var count = PlayerPrefsManager.CountMovieAD;
             count++;
-            if (count >= 5 && VideoAdManager.Instance.CanShowVideoAd(videoAdType))
+            if (count >= Constant.CountShowButtonMovieAD && VideoAdManager.Instance.CanShowVideoAd(videoAdType))
             {
                 count = 0;
                 ButtonMovieAD.SetActive(true);
@@ -453,10 +453,10 @@ namespace Nyancopter
         {
             // Clearing a stage unlocks up to three stages ahead, e.g. clearing 10 allows 13; past
             // 40 the value stays at 40, and the saved maximum never goes down.
-            int number = GameManager.Instance.PlayStageNumber + 3;
-            if (number > 40)
+            int number = GameManager.Instance.PlayStageNumber + GameParam.AddingEnableStage;
+            if (number > GameParam.MaxStageCount)
             {
-                number = 40;
+                number = GameParam.MaxStageCount;
             }
             switch (GameManager.Instance.PlayFieldStage)
             {

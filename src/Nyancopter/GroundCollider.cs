@@ -23,7 +23,7 @@ public class GroundCollider : MonoBehaviour {
 
     Debug.DrawRay(physicsChildPos, Vector2.down, Color.red);
     // A thin box cast, 0.01 units deep, against layer 8 only.
-    RaycastHit2D hit2d = Physics2D.BoxCast(physicsChildPos, new Vector2(colliderGround.size.x, 0.01f), 0f, Vector2.down, 0.01f, 1 << 8);
+    RaycastHit2D hit2d = Physics2D.BoxCast(physicsChildPos, new Vector2(colliderGround.size.x, 0.01f), 0f, Vector2.down, 0.01f, 1 << Layer.StartGoal);
 
     // Only objects tagged StartGoal count as ground.
     if(hit2d.transform == null || !hit2d.transform.CompareTag("StartGoal")){

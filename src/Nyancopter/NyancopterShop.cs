@@ -159,7 +159,7 @@ namespace Nyancopter
                 DialogShortage.SetActive(true);
                 return;
             }
-            if (hold >= 99)
+            if (hold >= GameParam.MaxPossesionCharacter)
             {
                 DialogOverPossesion.SetActive(true);
                 return;

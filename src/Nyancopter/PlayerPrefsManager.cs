@@ -66,7 +66,7 @@ namespace Nyancopter
 		public static int[] CountStarForest
 		{
 			// Missing data yields 40 zeros, so each field is assumed to have at most 40 stages.
-			get { return CryptPlayerPrefs.GetIntArray(KeyCountStarForest, 40, 0); }
+			get { return CryptPlayerPrefs.GetIntArray(KeyCountStarForest, GameParam.MaxStageCount, 0); }
 			set { CryptPlayerPrefs.SetIntArray(KeyCountStarForest, value); }
 		}
 
@@ -75,7 +75,7 @@ namespace Nyancopter
 		/// </summary>
 		public static int[] CountStarSnow
 		{
-			get { return CryptPlayerPrefs.GetIntArray(KeyCountStarSnow, 40, 0); }
+			get { return CryptPlayerPrefs.GetIntArray(KeyCountStarSnow, GameParam.MaxStageCount, 0); }
 			set { CryptPlayerPrefs.SetIntArray(KeyCountStarSnow, value); }
 		}
 
@@ -84,7 +84,7 @@ namespace Nyancopter
 		/// </summary>
 		public static int[] CountStarVolcano
 		{
-			get { return CryptPlayerPrefs.GetIntArray(KeyCountStarVolcano, 40, 0); }
+			get { return CryptPlayerPrefs.GetIntArray(KeyCountStarVolcano, GameParam.MaxStageCount, 0); }
 			set { CryptPlayerPrefs.SetIntArray(KeyCountStarVolcano, value); }
 		}
 
@@ -122,7 +122,7 @@ namespace Nyancopter
 		{
 			// 999.99 seconds stands for no time yet, so any real clear time is lower and counts as
 			// a new best.
-			get { return CryptPlayerPrefs.GetFloatArray(KeyBestTimeForest, 40, 999.99f); }
+			get { return CryptPlayerPrefs.GetFloatArray(KeyBestTimeForest, GameParam.MaxStageCount, GameParam.MaxTimer); }
 			set { CryptPlayerPrefs.SetFloatArray(KeyBestTimeForest, value); }
 		}
 
@@ -131,7 +131,7 @@ namespace Nyancopter
 		/// </summary>
 		public static float[] BestTimeSnow
 		{
-			get { return CryptPlayerPrefs.GetFloatArray(KeyBestTimeSnow, 40, 999.99f); }
+			get { return CryptPlayerPrefs.GetFloatArray(KeyBestTimeSnow, GameParam.MaxStageCount, GameParam.MaxTimer); }
 			set { CryptPlayerPrefs.SetFloatArray(KeyBestTimeSnow, value); }
 		}
 
@@ -140,7 +140,7 @@ namespace Nyancopter
 		/// </summary>
 		public static float[] BestTimeVolcano
 		{
-			get { return CryptPlayerPrefs.GetFloatArray(KeyBestTimeVolcano, 40, 999.99f); }
+			get { return CryptPlayerPrefs.GetFloatArray(KeyBestTimeVolcano, GameParam.MaxStageCount, GameParam.MaxTimer); }
 			set { CryptPlayerPrefs.SetFloatArray(KeyBestTimeVolcano, value); }
 		}
 
@@ -150,7 +150,7 @@ namespace Nyancopter
 		public static int MaxEnableStageForest
 		{
 			// A new player starts with stages up to 3 playable in each field.
-			get { return CryptPlayerPrefs.GetInt(KeyMaxEnableStageForest, 3); }
+			get { return CryptPlayerPrefs.GetInt(KeyMaxEnableStageForest, GameParam.DefaultMaxEnableStage); }
 			set { CryptPlayerPrefs.SetInt(KeyMaxEnableStageForest, value); }
 		}
 
@@ -159,7 +159,7 @@ namespace Nyancopter
 		/// </summary>
 		public static int MaxEnableStageSnow
 		{
-			get { return CryptPlayerPrefs.GetInt(KeyMaxEnableStageSnow, 3); }
+			get { return CryptPlayerPrefs.GetInt(KeyMaxEnableStageSnow, GameParam.DefaultMaxEnableStage); }
 			set { CryptPlayerPrefs.SetInt(KeyMaxEnableStageSnow, value); }
 		}
 
@@ -168,7 +168,7 @@ namespace Nyancopter
 		/// </summary>
 		public static int MaxEnableStageVolcano
 		{
-			get { return CryptPlayerPrefs.GetInt(KeyMaxEnableStageVolcano, 3); }
+			get { return CryptPlayerPrefs.GetInt(KeyMaxEnableStageVolcano, GameParam.DefaultMaxEnableStage); }
 			set { CryptPlayerPrefs.SetInt(KeyMaxEnableStageVolcano, value); }
 		}
 
@@ -200,7 +200,7 @@ namespace Nyancopter
 			string key = string.Format("{0}{1}", KeyPrefixCountPossessionChar, id);
 			// An unsaved character defaults to owning one, so only an explicit save of 0 marks it
 			// as not owned.
-			return CryptPlayerPrefs.GetInt(key, 1);
+			return CryptPlayerPrefs.GetInt(key, GameParam.CountInitCharactor);
 		}
 		/// <summary>
 		/// キャラクター所持数

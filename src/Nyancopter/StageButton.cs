@@ -68,7 +68,7 @@ namespace Nyancopter
 
                 // Stage 40 swaps to the campaign face while a campaign runs; campaign stars are
                 // only switched on, never reset.
-                if (stageNumber == 40 && CampaignManager.Instance.IsDuringCampaign())
+                if (stageNumber == GameParam.MaxStageCount && CampaignManager.Instance.IsDuringCampaign())
                 {
                     TextStageNumber.SetActive(false);
                     Stars.SetActive(false);
@@ -98,7 +98,7 @@ namespace Nyancopter
                 TextStageNumber.SetActive(false);
                 Stars.SetActive(false);
 
-                if (stageNumber == 40 && CampaignManager.Instance.IsDuringCampaign())
+                if (stageNumber == GameParam.MaxStageCount && CampaignManager.Instance.IsDuringCampaign())
                 {
                     GetComponent<Image>().sprite = SpriteCampaignDisable;
                 }
