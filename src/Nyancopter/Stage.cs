@@ -135,14 +135,13 @@ namespace Nyancopter
                         // standing on top of it.
                         playerStartPosition = new Vector2(width, startGoal.transform.position.y + height);
 
-                        GameObject goalArrow = Instantiate(GoalArrow) as GameObject;
+                        GameObject goalArrow = Instantiate(GoalArrow);
                         goalArrow.SetActive(false);
                         // The goal arrow is created hidden, two units above the start/goal cell,
                         // and handed to the controller to show later.
                         goalArrow.transform.position = new Vector2(j + startGoal.GetComponent<SpriteRenderer>().bounds.size.x * 0.5f, yPos + 2f);
                         goalArrow.transform.parent = this.transform;
-                        GameController controllerController = GameController.FindGameController();
-                        controllerController.GoalArrow = goalArrow;
+                        controller.GoalArrow = goalArrow;
 
                         break;
 
@@ -270,32 +269,32 @@ namespace Nyancopter
             controller.SetupPlayer(playerStartPosition, limitTopCameraPositionY);
             controller.SetupMouseCount(totalMouse);
 
-            // Despite its name, this is the full visible width in world units. For example, size 5
-            // and aspect 0.5625 give 5.625.
-            float orthographicSize = Camera.main.orthographicSize * 2 * Camera.main.aspect;
+            // The full visible width in world units. For example, size 5 and aspect 0.5625 give
+            // 5.625.
+            float worldScreenWidth = Camera.main.orthographicSize * 2 * Camera.main.aspect;
             BoxCollider2D playerCollider = controller.Player.transform.FindChild("WallCollider").GetComponent<BoxCollider2D>();//壁Collider呼んでくる.
 
             //top wall
-            GameObject wallL = Instantiate(WallPrefab);
+            GameObject wallU = Instantiate(WallPrefab);
             // The top wall sits one player collider height above the play area and starts one
             // collider width left of x 0, so the player's collider is stopped before leaving.
-            wallL.transform.position = new Vector2(-playerCollider.bounds.size.x, _limitTop + playerCollider.bounds.size.y);
-            wallL.transform.localScale = new Vector2(orthographicSize / 2 + playerCollider.bounds.size.x, 1);
-            wallL.transform.parent = this.transform;
+            wallU.transform.position = new Vector2(-playerCollider.bounds.size.x, _limitTop + playerCollider.bounds.size.y);
+            wallU.transform.localScale = new Vector2(worldScreenWidth / 2 + playerCollider.bounds.size.x, 1);
+            wallU.transform.parent = this.transform;
 
             //left wall
-            GameObject wallU = Instantiate(WallPrefab);
-            float wallUWidth = wallU.GetComponent<SpriteRenderer>().bounds.size.x;
-            wallU.transform.position = new Vector2(-playerCollider.bounds.size.x - wallUWidth, 0);
+            GameObject wallL = Instantiate(WallPrefab);
+            float wallLWidth = wallL.GetComponent<SpriteRenderer>().bounds.size.x;
+            wallL.transform.position = new Vector2(-playerCollider.bounds.size.x - wallLWidth, 0);
             // The side walls are centered at y 0 and scaled to half the play height plus half a
             // collider height.
-            wallU.transform.localScale = new Vector2(1, _limitTop / 2 + playerCollider.bounds.size.y / 2);
-            wallU.transform.parent = this.transform;
+            wallL.transform.localScale = new Vector2(1, _limitTop / 2 + playerCollider.bounds.size.y / 2);
+            wallL.transform.parent = this.transform;
 
             //right wall
             GameObject wallR = Instantiate(WallPrefab);
             // The right wall is one collider width beyond the visible width.
-            wallR.transform.position = new Vector2(orthographicSize + playerCollider.bounds.size.x, 0);
+            wallR.transform.position = new Vector2(worldScreenWidth + playerCollider.bounds.size.x, 0);
             wallR.transform.localScale = new Vector2(1, _limitTop / 2 + playerCollider.bounds.size.y / 2);
             wallR.transform.parent = this.transform;
 
@@ -306,7 +305,7 @@ namespace Nyancopter
                 // This repeater is placed above the top of the play area, one rocket height higher
                 // still.
                 obstacleRepeater.transform.position = new Vector2(0.0f, _limitTop + height + heightRocket);
-                obstacleRepeater.transform.localScale = new Vector2(orthographicSize / 2, 1.0f);
+                obstacleRepeater.transform.localScale = new Vector2(worldScreenWidth / 2, 1.0f);
                 obstacleRepeater.transform.parent = this.transform;
             }
 
