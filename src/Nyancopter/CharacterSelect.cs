@@ -39,7 +39,7 @@ namespace Nyancopter
 			{
 				// The listener is chosen once in Start, so a later change in the count is not
 				// reflected until this object is rebuilt.
-				ButtonSelect.GetComponent<Button>().onClick.AddListener(this.SelecteCharacter);
+				ButtonSelect.GetComponent<Button>().onClick.AddListener(this.SelectCharacter);
 			}
 			else
 			{
@@ -50,7 +50,7 @@ namespace Nyancopter
 		/// <summary>
 		/// キャラクターの選択状態
 		/// </summary>
-		private void SelecteCharacter()
+		private void SelectCharacter()
 		{
 			Belravio.Log.D("Click Character: {0}", Config.CharaName);
 			SoundManager.Instance.PlaySE("se_select_button");

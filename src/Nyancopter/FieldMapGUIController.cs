@@ -45,8 +45,8 @@ namespace Nyancopter
         public GameObject DialogCampaignPrefab;
 
         int[] countStarForest;
-        int[] countstarSnow;
-        int[] countstarVolcano;
+        int[] countStarSnow;
+        int[] countStarVolcano;
 
         int sumStarForest;
         int sumStarSnow;
@@ -77,8 +77,8 @@ namespace Nyancopter
             // Star and unlock data are read once here, so the stage buttons show values from when
             // the scene loaded.
             countStarForest = PlayerPrefsManager.CountStarForest;
-            countstarSnow = PlayerPrefsManager.CountStarSnow;
-            countstarVolcano = PlayerPrefsManager.CountStarVolcano;
+            countStarSnow = PlayerPrefsManager.CountStarSnow;
+            countStarVolcano = PlayerPrefsManager.CountStarVolcano;
 
             sumStarForest = PlayerPrefsManager.SumStarForest;
             sumStarSnow = PlayerPrefsManager.SumStarSnow;
@@ -285,7 +285,7 @@ namespace Nyancopter
             MapSnow.SetActive(true);
             MapVolcano.SetActive(false);
 
-            SetStageButtonState(StageButtonsSnow, countstarSnow, maxEnableStageSnow);
+            SetStageButtonState(StageButtonsSnow, countStarSnow, maxEnableStageSnow);
         }
 
         void ChangeVolcano()
@@ -298,7 +298,7 @@ namespace Nyancopter
             MapSnow.SetActive(false);
             MapVolcano.SetActive(true);
 
-            SetStageButtonState(StageButtonsVolcano, countstarVolcano, maxEnableStageVolcano);
+            SetStageButtonState(StageButtonsVolcano, countStarVolcano, maxEnableStageVolcano);
         }
 
         /// <summary>

@@ -146,12 +146,12 @@ public class GameController : MonoBehaviour {
   public void CatchMouse(){
     catchedMouse++;
     UpdateMouseCount();
-    if(IsAllCachedMouse()){
+    if(IsAllCatchedMouse()){
       GoalArrow.SetActive(true);
     }
   }
 
-  public bool IsAllCachedMouse(){
+  public bool IsAllCatchedMouse(){
     // Uses >= so a stage with zero mice counts as complete.
     return catchedMouse >= totalMouse;
   }

@@ -141,7 +141,7 @@ namespace Nyancopter
             if (countStars[position] < currentStar)
             {
                 countStars[position] = currentStar;
-                UpdateCountSars(countStars);
+                UpdateCountStars(countStars);
             }
 
             /* コイン更新処理 */
@@ -151,7 +151,7 @@ namespace Nyancopter
             int sumCoin = PlayerPrefsManager.CountCoin;
             TextSumCoin.GetComponent<Text>().text = string.Format("{0:#,0}", sumCoin);
 
-            // Field star sums are read after UpdateCountSars so this run's new stars count toward
+            // Field star sums are read after UpdateCountStars so this run's new stars count toward
             // the total and the volcano check.
             int sumStar = PlayerPrefsManager.SumStarForest
                         + PlayerPrefsManager.SumStarSnow
@@ -221,8 +221,8 @@ namespace Nyancopter
             // The next stage's saved stars are read at index stageNumber - 1; this button is
             // hidden from stage 40 on, so the index stays inside the field arrays.
             int stageNumber = GameManager.Instance.PlayStageNumber + 1;
-            var starCountStars = GetCountStars();
-            int starCount = starCountStars[stageNumber - 1];
+            var countStars = GetCountStars();
+            int starCount = countStars[stageNumber - 1];
 
             var obj = Instantiate(DialogCharacterSelectPrefab);
             var dialog = obj.GetComponent<DialogCharacterSelect>();
@@ -400,7 +400,7 @@ namespace Nyancopter
             }
         }
 
-        void UpdateCountSars(int[] countStars)
+        void UpdateCountStars(int[] countStars)
         {
             switch (GameManager.Instance.PlayFieldStage)
             {

@@ -9,7 +9,7 @@ public class GroundCollider : MonoBehaviour {
     colliderGround = GetComponent<BoxCollider2D>();
   }
 
-  public bool IsGournd(){
+  public bool IsGround(){
 
     if(gameObject == null || colliderGround == null || !gameObject.activeSelf){
       return false;

@@ -92,7 +92,7 @@ public class Player : MonoBehaviour {
     if(other.CompareTag("Block") || other.CompareTag("Obstacle")){
 
       // Touching a block while standing on ground is not a crash.
-      if(groundColliderLeft.IsGournd() || groundColliderRight.IsGournd()){
+      if(groundColliderLeft.IsGround() || groundColliderRight.IsGround()){
         return;
       }
       CollideBlock();
@@ -159,7 +159,7 @@ public class Player : MonoBehaviour {
     // 地上にいる場合の移動処理
     if(!touchState){
       // The landing check runs only when no finger is down, so holding a touch never lands.
-      if(groundColliderLeft.IsGournd() || groundColliderRight.IsGournd()){
+      if(groundColliderLeft.IsGround() || groundColliderRight.IsGround()){
         // 地上にいたら動きをすべて止める。
         rigitbody.velocity = Vector2.zero;
 
@@ -167,7 +167,7 @@ public class Player : MonoBehaviour {
         if(!prevGround){
 
           // Landing with every mouse caught finishes the stage.
-          if(controller.IsAllCachedMouse()){
+          if(controller.IsAllCatchedMouse()){
             // すべてのマウスを確保済みならゴール
             controller.Goal();
             StartCoroutine(GoalWait());
@@ -238,7 +238,7 @@ public class Player : MonoBehaviour {
     Destroy(other.gameObject);
     controller.CatchMouse();
 
-    if(controller.IsAllCachedMouse()){
+    if(controller.IsAllCatchedMouse()){
       SoundManager.Instance.PlaySE("se_get_all_mouse");
     }else{
       SoundManager.Instance.PlaySE("se_get_mouse");

@@ -27,7 +27,7 @@ public class PlayerRobot : Player {
 
     if(other.CompareTag("Block") || other.CompareTag("Obstacle")){
 
-      if(groundColliderLeft.IsGournd() || groundColliderRight.IsGournd()){
+      if(groundColliderLeft.IsGround() || groundColliderRight.IsGround()){
         return;
       }
       CollideBlock();

@@ -30,7 +30,7 @@ namespace Nyancopter
         private Vector2 playerStartPosition;
         private int totalMouse;
         private float limitTopCameraPositionY;
-        private bool existRokect;
+        private bool existRocket;
         private float heightRocket;
         private bool existAirplane;
         private float widthAirplane;
@@ -187,9 +187,9 @@ namespace Nyancopter
                         rocket.transform.parent = this.transform;
                         // Only the first rocket's height is recorded; later rockets are assumed to
                         // be the same size.
-                        if (!existRokect)
+                        if (!existRocket)
                         {
-                            existRokect = true;
+                            existRocket = true;
                             heightRocket = rocket.GetComponent<SpriteRenderer>().bounds.size.y;
                         }
                         break;
@@ -298,7 +298,7 @@ namespace Nyancopter
             wallR.transform.localScale = new Vector2(1, _limitTop / 2 + playerCollider.bounds.size.y / 2);
             wallR.transform.parent = this.transform;
 
-            if (existRokect)
+            if (existRocket)
             {
                 GameObject obstacleRepeater = Instantiate(ObstacleRepeaterPrefab);
                 float height = obstacleRepeater.GetComponent<SpriteRenderer>().bounds.size.y;
